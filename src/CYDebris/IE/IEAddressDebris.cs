@@ -1,0 +1,59 @@
+using System;
+using CYCore;
+
+namespace CYDebris.IE
+{
+	public class IEAddressDebris : Debris
+	{
+
+		public const String IE_ADDRESS_KEY = "Software\\Microsoft\\Internet Explorer\\TypedURLs";
+		
+		public IEAddressDebris () 
+		{
+		}
+
+		public override int Total
+		{
+			get
+			{
+				try
+				{
+					Microsoft.Win32.RegistryKey rk = Microsoft.Win32.Registry.CurrentUser.OpenSubKey(IE_ADDRESS_KEY);
+					// A missing key makes rk null, so the NullReferenceException lands in the
+					// catch and the count reads as zero.
+					return rk.ValueCount;
+				}
+				catch
+				{
+					return 0;
+				}
+			}
+		}
+
+		public override CleanResults clean()
+		{	
+			// Opened writable because DeleteValue needs write access; unlike Total, a missing key
+			// throws here uncaught.
+			Microsoft.Win32.RegistryKey rk = Microsoft.Win32.Registry.CurrentUser.OpenSubKey(IE_ADDRESS_KEY, true);
+			String[] names = rk.GetValueNames();
+			Data.DeleteAction[] Action = new Data.DeleteAction[names.Length];
+			for (int i = 0; i < names.Length; i++)
+			{
+				try
+				{
+					rk.DeleteValue(names[i], true);
+					Action[i] = Data.DeleteAction.DELETED;
+				}
+				catch
+				{
+					Action[i] = Data.DeleteAction.NOT_DELETED;
+				}
+			}
+			// Names and Action share indexes, so each entry's outcome lines up with its value
+			// name.
+			DeleteResults deleteresults = new DeleteResults(names, Action);
+			return new CleanResults(null, deleteresults);
+		}
+
+	}
+}
