@@ -8,7 +8,6 @@ using Display;
 using Data;
 using Util;
 using CYCore;
-using CYDialog;
 
 namespace Display
 {
@@ -299,7 +298,8 @@ namespace Display
 			// Clear the listbox
 			//
 			theView.Items.Clear();
-			// The count restarts on every fill and after that changes only through ItemCheck.
+			// The count restarts on every fill, counts the checked cookies, and after that changes
+			// only through ItemCheck.
 			this.excluded_count = 0;
 
 			//
@@ -322,6 +322,7 @@ namespace Display
 				// Checkboxes
 				//
 				items[i].Checked = cookies[i].isExcluded;
+				if(items[i].Checked) { items[i].BackColor = CHECKED_COLOR; this.excluded_count++; }
 			}
 			// Every item is built first, then added in one call.
 			theView.Items.AddRange(items);

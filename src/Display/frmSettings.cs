@@ -7,7 +7,7 @@ namespace Display {
 	using Microsoft.Win32;
 	using CYShell;
 	using CYCore;
-	using Util;
+	using global::Util;
 
 
 	public class frmSettings : Form {

@@ -7,6 +7,7 @@ using System.Resources;
 using Microsoft.Win32;
 using System.Text;
 using CYCore;
+using CleanEvents = CYCore.CleanEvents;
 namespace Display
 {
 	/// <summary>
@@ -244,7 +245,7 @@ namespace Display
 			return tempVal;
 		}
 		
-		private void displayMessage(string label, string[] desc, CYCore.Data.ErrorList error)
+		private void displayMessage(string label, string[] desc, Data.ErrorList error)
 		{
 			// Batches the row inserts so the list repaints once rather than once per path.
 			this.listViewStatus.BeginUpdate();
@@ -255,12 +256,12 @@ namespace Display
 			this.listViewStatus.EndUpdate();
 		}
 		
-		private void displayMessage(string label, string desc, CYCore.Data.ErrorList error)
+		private void displayMessage(string label, string desc, Data.ErrorList error)
 		{
 			ListViewItem ListItem;
 			// NONE and EXCLUDED are listed as plain comments. Every other value is an error: it is
 			// shown in dark red and raises the error count.
-			if(error != CYCore.Data.ErrorList.NONE && error != CYCore.Data.ErrorList.EXCLUDED)
+			if(error != Data.ErrorList.NONE && error != Data.ErrorList.EXCLUDED)
 			{
 				// The first column stamps the elapsed time shown at the moment the message is
 				// added.

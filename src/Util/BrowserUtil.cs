@@ -102,8 +102,9 @@ namespace Util{
 			Process.Start(IE_PROCESS);
 		}
 		public static void launchURL(string url){
-			// Process.Start on a URL opens it with the shell's default handler.
-			Process.Start(url);
+			// Process.Start on a URL opens it with the shell's default handler; Mono's shell execute
+			// never reaches xdg-open, so on Unix the opener is started directly.
+			if (Environment.OSVersion.Platform == PlatformID.Unix) Process.Start("xdg-open", url); else Process.Start(url);
 		}
 	}
 }

@@ -280,4 +280,79 @@ namespace Util.FileClorox {
         }
     }
     #endregion
+
+    #region FILE CLOROX
+
+    public partial class FileClorox {
+
+        /// <summary>
+        /// Executes a full secure deleting run on part of a set of files: each file in
+        /// files[start .. start + count) is overwritten times passes, a pass being the
+        /// zeros, ones and random phases, with <see cref="CycleDelay"/> between phases.
+        /// The files are only overwritten; deleting them is left to the caller.
+        /// </summary>
+        /// <param name="files">The fully-qualified paths to the files to securely delete.</param>
+        /// <param name="start">The index in files of the first file of this run.</param>
+        /// <param name="count">The number of files in this run.</param>
+        /// <param name="times">The number of times to pass over each file.</param>
+        /// <returns>
+        ///     The results of the secure deletion attempt on the files, as a
+        ///     CloroxResults object.
+        /// </returns>
+        public CloroxResults bleach(string[] files, int start, int count, int times) {
+            if (files == null)
+                throw new System.ArgumentNullException("files");
+
+            CloroxResults results = new CloroxResults();
+            string[] file_set = new string[count];
+            Array.Copy(files, start, file_set, 0, count);
+
+            raiseEvent(e_BleachingStarting, file_set, results, null);
+
+            foreach (string file in file_set) {
+                // File.Exists is false for a directory as well as for a missing path.
+                if (!File.Exists(file)) {
+                    results.addBadFilePath(file);
+                    raiseEvent(e_FileBadPath, file_set, results, file);
+                    continue;
+                }
+
+                int iteration = 1;
+                CloroxCycle phase = CloroxCycle.NONE;
+                try {
+                    for (iteration = 1; iteration <= times; iteration++) {
+                        for (phase = CloroxCycle.ZEROS; phase < CloroxCycle.DONE; phase++) {
+                            // No pause before the first phase of a file.
+                            if (iteration > 1 || phase > CloroxCycle.ZEROS)
+                                System.Threading.Thread.Sleep(this.CycleDelay);
+                            this.executeFilePhase(file, phase);
+                        }
+                    }
+                    results.addGoodFilePath(file);
+                    raiseEvent(e_FileCompleted, file_set, results, file);
+                } catch (Exception e) {
+                    if (e is UnauthorizedAccessException || e is SecurityException) {
+                        results.addBadPermission(file);
+                        raiseEvent(e_FileBadPermissions, file_set, results, file);
+                    } else {
+                        // The loop stopped inside the pass and phase that failed.
+                        results.addMiscellaneousError(file, iteration, phase, e);
+                        raiseEvent(e_FileMiscError, file_set, results, file);
+                    }
+                }
+            }
+
+            raiseEvent(e_BleachingCompleted, file_set, results, null);
+            return results;
+        }
+
+        /// <summary>
+        /// Raises one of the file or generic events with the results to date.
+        /// </summary>
+        private void raiseEvent(EventHandler handler, string[] file_set, CloroxResults results, string file) {
+            if (handler != null)
+                handler(this, new CloroxEventArgs(file_set, results, file));
+        }
+    }
+    #endregion
 }

@@ -1,0 +1,196 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Reflection;
+using System.Windows.Forms;
+using Util.FileClorox;
+using Xunit;
+
+namespace Cleaner.Tests {
+	public class DebrisTests {
+		private const BindingFlags ANY = BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance;
+
+		/// <summary>
+		/// Two files (a, b) and a folder holding two files (c, d) in a new temporary folder.
+		/// </summary>
+		private static string[] makeDebris(string dir) {
+			string folder = Path.Combine(dir, "folder");
+			Directory.CreateDirectory(folder);
+			string[] files = { Path.Combine(dir, "a.txt"), Path.Combine(dir, "b.bin"), Path.Combine(folder, "c.txt"), Path.Combine(folder, "d.bin") };
+			foreach (string file in files)
+				File.WriteAllText(file, "private data " + file);
+			return new string[] { files[0], files[1], folder };
+		}
+
+		/// <summary>
+		/// Once a file or folder dialog of the program is shown, act on the dialog and its form.
+		/// </summary>
+		private static void answerDialog(Action<CommonDialog> act) {
+			TestSupport.whenShown(f => f.GetType().Name == "DialogForm",
+				f => act((CommonDialog)f.GetType().GetField("owner", ANY).GetValue(f)));
+		}
+
+		private static object field(object o, Type type, string name) {
+			return type.GetField(name, ANY).GetValue(o);
+		}
+
+		private static void main(params string[] args) {
+			typeof(CYCore.CleanManager).GetMethod("Main", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[] { args });
+		}
+
+		private static void shell(string command, string args) {
+			try { Process.Start(new ProcessStartInfo(command, args) { UseShellExecute = false }).WaitForExit(); } catch (Exception) { }
+		}
+
+		[Fact]
+		public void myDebrisDialogAddsFilesAndFolderRemovesSelectedAndMainWindowCountsThem() {
+			TestSupport.reset();
+			string dir = TestSupport.tempDir();
+			string[] debris = makeDebris(dir);
+			string extra = Path.Combine(dir, "e.txt");
+			File.WriteAllText(extra, "e");
+			string count = null, extendedCount = null;
+
+			TestSupport.whenShown<Display.Forms.frmTrial>(f => f.Close());
+			TestSupport.whenShown<Display.frmMain>(window => {
+				TestSupport.whenShown<Display.frmDebris>(f => {
+					answerDialog(d => {
+						((ComboBox)field(d, typeof(FileDialog), "fileNameComboBox")).Text = "\"" + debris[0] + "\" \"" + debris[1] + "\" \"" + extra + "\"";
+						((Button)field(d, typeof(FileDialog), "openSaveButton")).PerformClick();
+					});
+					TestSupport.control<Button>(f, "buttonAddFiles").PerformClick();
+					answerDialog(d => {
+						// What choosing the folder in the tree sets.
+						((FolderBrowserDialog)d).SelectedPath = debris[2];
+						((Button)field(d, typeof(FolderBrowserDialog), "okButton")).PerformClick();
+					});
+					TestSupport.control<Button>(f, "buttonAddFolder").PerformClick();
+					TestSupport.control<ListBox>(f, "listBox").SelectedItem = extra;
+					TestSupport.control<Button>(f, "buttonRemove").PerformClick();
+					TestSupport.control<Button>(f, "buttonOK").PerformClick();
+				});
+				TestSupport.control<Button>(window, "buttonMyDebris").PerformClick();
+				count = TestSupport.control<CheckBox>(window, "checkBoxMyDebris").Text;
+				TestSupport.control<CheckBox>(window, "checkBoxMyDebrisAll").Checked = true;
+				extendedCount = TestSupport.control<CheckBox>(window, "checkBoxMyDebris").Text;
+				window.Close();
+			});
+			main();
+
+			Assert.Equal("My Debris (3):", count);
+			Assert.Equal("My Debris (5):", extendedCount);
+			Assert.Equal(debris, new CYCore.Settings(new Config.RegistryConfiguration()).fileDebris);
+		}
+
+		[Fact]
+		public void listSurvivesRestartAndVanishedPathIsNotCounted() {
+			TestSupport.reset();
+			string[] debris = makeDebris(TestSupport.tempDir());
+			CYCore.CleanManager cleaner = TestSupport.newCleaner();
+			cleaner.FileDebris.addFiles(debris);
+			Assert.Equal(3, cleaner.getFileDebrisCount(false));
+			File.Delete(debris[0]);
+
+			CYCore.CleanManager restarted = TestSupport.newCleaner();
+			Assert.Equal(2, restarted.getFileDebrisCount(false));
+			Assert.Equal(4, restarted.getFileDebrisCount(true));
+			Assert.Equal(debris, restarted.Settings.fileDebris);
+		}
+
+		[Fact]
+		public void cleanWipesThenDeletesMyDebrisAndOnlyDeletesWithSecureCleanOff() {
+			TestSupport.reset();
+			string[] rows = new string[2];
+			for (int run = 0; run < 2; run++) {
+				string dir = TestSupport.tempDir();
+				string[] debris = makeDebris(dir);
+				byte[] before = File.ReadAllBytes(debris[0]);
+				// A hard link keeps the wiped content of a.txt readable after the delete.
+				string link = Path.Combine(dir, "a.link");
+				shell("ln", "\"" + debris[0] + "\" \"" + link + "\"");
+				CYCore.CleanManager cleaner = TestSupport.newCleaner();
+				cleaner.Settings.disableSecureClean = (run == 1);
+				cleaner.FileDebris.addFiles(debris);
+				cleaner.clean();
+				foreach (Form f in Application.OpenForms) {
+					if (f is Display.frmStatus) {
+						foreach (ListViewItem item in TestSupport.control<ListView>(f, "listViewStatus").Items)
+							rows[run] += item.SubItems[1].Text + ": " + item.SubItems[2].Text + "|";
+						f.Close();
+						break;
+					}
+				}
+
+				Assert.Equal(new string[] { link }, Directory.GetFileSystemEntries(dir));
+				byte[] left = File.ReadAllBytes(link);
+				Assert.Equal(before.Length, left.Length);
+				Assert.Equal(run == 1, ((System.Collections.IStructuralEquatable)before).Equals(left, System.Collections.StructuralComparisons.StructuralEqualityComparer));
+			}
+			Assert.Contains("|MY_DEBRIS: 4 wiped successfully with 3 passes|MY_DEBRIS: 5 deleted successfully|End Time", rows[0]);
+			Assert.Contains("|MY_DEBRIS: 5 deleted successfully|End Time", rows[1]);
+			Assert.DoesNotContain("wiped", rows[1]);
+		}
+
+		[Fact]
+		public void bleachSortsEachFileAndOverwritesOnlyTheWritableOnes() {
+			string dir = TestSupport.tempDir();
+			string[] files = { "outside", "good", "missing", "folder", "readonly", "locked" };
+			for (int i = 0; i < files.Length; i++)
+				files[i] = Path.Combine(dir, files[i]);
+			byte[] data = System.Text.Encoding.ASCII.GetBytes(new string('A', 3000));
+			foreach (int i in new int[] { 0, 1, 4, 5 })
+				File.WriteAllBytes(files[i], data);
+			Directory.CreateDirectory(files[3]);
+			// Read-only stops a user; root needs the immutable flag.
+			File.SetAttributes(files[4], FileAttributes.ReadOnly);
+			shell("chattr", "+i \"" + files[4] + "\"");
+			FileClorox clorox = new FileClorox(0);
+			string events = "";
+			EventHandler log = delegate (object sender, EventArgs e) {
+				CloroxEventArgs args = (CloroxEventArgs)e;
+				events += Path.GetFileName(args.SpecificEventFile) + args.FileSet.Length + "/" + args.CurrentResults.Completed.Length + " ";
+			};
+			clorox.e_BleachingStarting += log;
+			clorox.e_FileCompleted += log;
+			clorox.e_FileBadPath += log;
+			clorox.e_FileBadPermissions += log;
+			clorox.e_FileMiscError += log;
+			clorox.e_BleachingCompleted += log;
+
+			CloroxResults results;
+			using (new FileStream(files[5], FileMode.Open, FileAccess.Read, FileShare.None))
+				results = clorox.bleach(files, 1, 5, 2);
+			shell("chattr", "-i \"" + files[4] + "\"");
+
+			Assert.Equal("5/0 good5/1 missing5/1 folder5/1 readonly5/1 locked5/1 5/1 ", events);
+			Assert.Equal(new string[] { files[1] }, results.Completed);
+			Assert.Equal(new string[] { files[2], files[3] }, results.InvalidFiles);
+			Assert.Equal(new string[] { files[4] }, results.BadPermissions);
+			CloroxResults.MiscError error = results.getMiscErrorFor(files[5]);
+			Assert.Equal(1, error.Iteration);
+			Assert.Equal(CloroxCycle.ZEROS, error.Phase);
+			Assert.True(clorox.filePhaseVerified(files[1], CloroxCycle.RANDOM));
+			foreach (int i in new int[] { 0, 4, 5 })
+				Assert.Equal(data, File.ReadAllBytes(files[i]));
+		}
+
+		[Fact]
+		public void wipeListsTheFilesAndNoKeepsThemYesRemovesThem() {
+			TestSupport.reset();
+			string dir = TestSupport.tempDir();
+			string x = Path.Combine(dir, "x.txt"), y = Path.Combine(dir, "y.txt");
+			File.WriteAllText(x, "x");
+			File.WriteAllText(y, "y");
+			string listed = null;
+			foreach (string answer in new string[] { "buttonNo", "buttonYes" }) {
+				TestSupport.whenShown<Display.frmDialogTextbox>(f => {
+					listed = TestSupport.control<TextBox>(f, "textBoxFiles").Text;
+					TestSupport.control<Button>(f, answer).PerformClick();
+				});
+				main("/wipe", x + Data.Constants.COMMAND_LINE_DIVIDE + y);
+				Assert.Equal(x + "\r\n" + y + "\r\n", listed);
+				Assert.Equal(answer == "buttonNo", File.Exists(x) && File.Exists(y));
+			}
+		}
+	}
+}
