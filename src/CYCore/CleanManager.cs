@@ -507,6 +507,7 @@ namespace CYCore {
 		/// </summary>
 		public void refreshFiles() {
 			fileDebris = new CYDebris.FileDebris(Settings.fileDebris);
+			fileDebris.AdvanceBlock += new EventHandler(onAdvanceBlock);
 		}
 		
 		/// <summary>

@@ -130,6 +130,9 @@ namespace Display
 					this.buttonOK.Text = "Skip Wipe";
 					statusLabel.Append("cache...");
 					break;
+				case Data.DebrisList.ADDRESSES:
+					statusLabel.Append("addresses...");
+					break;
 				case Data.DebrisList.HISTORY:
 					this.progressBar1.Step = 100;
 					this.progressBar1.Maximum = this.cleaner.getHistoryCount(c.Browser);

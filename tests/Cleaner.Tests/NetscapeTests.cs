@@ -100,7 +100,7 @@ namespace Cleaner.Tests {
 
 			Assert.Equal("Addresses (0; Netscape):|Cache (0; 3 Netscape):|Cookies (0; 0 excluded; 4 Netscape; 0 excluded):|History (0; Netscape):|", labels);
 			Assert.Equal("Enabled", status);
-			Assert.Equal("Cleaning Netscape's |Cleaning Netscape's cache...|Cleaning Netscape's cookies...|Cleaning Netscape's history...|", phases);
+			Assert.Equal("Cleaning Netscape's addresses...|Cleaning Netscape's cache...|Cleaning Netscape's cookies...|Cleaning Netscape's history...|", phases);
 			Assert.Equal("ADDRESSES 1 wiped successfully with 1 passes|ADDRESSES 2 deleted successfully|"
 				+ "CACHE 3 wiped successfully with 1 passes|CACHE 3 deleted successfully|COOKIES 1 wiped successfully with 1 passes|"
 				+ "COOKIES 3 deleted successfully|COOKIES 1 excluded from clean|HISTORY 1 wiped successfully with 1 passes|"
@@ -109,6 +109,83 @@ namespace Cleaner.Tests {
 			Assert.Equal("# Netscape HTTP Cookie File\n\n.example.com\tTRUE\t/\tFALSE\t2000000000\tid\tabc\n", File.ReadAllText(Path.Combine(folder, "cookies.txt")));
 			Assert.Empty(Directory.GetFileSystemEntries(Path.Combine(folder, "Cache")));
 			Assert.False(File.Exists(Path.Combine(folder, "history.dat")));
+		}
+	
+
+		/// <summary>
+		/// A Netscape with the profiles given and Netscape cleans on.
+		/// </summary>
+		private static WebBrowser.Mozilla.Netscape newNetscape(params string[] prefs) {
+			TestSupport.reset();
+			CYCore.CleanManager cleaner = TestSupport.newCleaner();
+			cleaner.Settings.enableNetscape = true;
+			cleaner.Settings.netscapePaths = prefs;
+			return new WebBrowser.Mozilla.Netscape(cleaner);
+		}
+
+		[Fact]
+		public void cookieLinesAreReadFieldByFieldAndOnlyLinesOfDeletedCookiesLeave() {
+			string folder = TestSupport.tempDir(), cookies = Path.Combine(folder, "cookies.txt");
+			string kept = "# comment\r\n\r\nnot a cookie line\r\n.a.com\tTRUE\t/\tFALSE\tsoon\tx\ty\r\n.example.com\tTRUE\t/\tFALSE\t2000000000\tid\tabc\r\n";
+			File.WriteAllText(cookies, kept + "shop.org\tFALSE\t/cart\tTRUE\t1900000000\tcart\r\n");
+			WebBrowser.Mozilla.Netscape netscape = newNetscape(Path.Combine(folder, "prefs.js"));
+
+			ClassifiedCookie[] read = netscape.getCookies();
+			Assert.Equal(2, read.Length);
+			Assert.Equal("example.com / id abc False", read[0].Domain + " " + read[0].Path + " " + read[0].Name + " " + read[0].Value + " " + read[0].Secure);
+			Assert.Equal(new DateTime(2033, 5, 18, 3, 33, 20, DateTimeKind.Utc), read[0].ExpDate.ToUniversalTime());
+			Assert.Equal("shop.org /cart cart  True", read[1].Domain + " " + read[1].Path + " " + read[1].Name + " " + read[1].Value + " " + read[1].Secure);
+
+			FilterLists.FilterManager excludes = new FilterLists.FilterManager(new CookieAddress[] { read[0].Address }, null, new CookieAddress[0]);
+			CYCore.DeleteResults results = netscape.clean(DebrisList.COOKIES, excludes).DeleteResults;
+			Assert.Equal(new string[] { "cart" }, results.DeletedFiles);
+			Assert.Equal(new string[] { "id" }, results.ExcludedFiles);
+			Assert.Equal(kept, File.ReadAllText(cookies));
+
+			// Nothing to delete leaves the file as it is; the last cookie gone takes the file along.
+			netscape.clean(DebrisList.COOKIES, excludes, 1, 100);
+			Assert.Equal(kept, File.ReadAllText(cookies));
+			Assert.Equal(1, netscape.clean(DebrisList.COOKIES, null, 1, 100).WipeResults.Completed.Length);
+			Assert.False(File.Exists(cookies));
+		}
+
+		[Fact]
+		public void skipWipeLeavesTheRestOfThePhaseUnwipedAcrossProfiles() {
+			string first = TestSupport.tempDir(), second = TestSupport.tempDir();
+			WebBrowser.Mozilla.Netscape netscape = newNetscape(makeProfile(first, "history.dat"), makeProfile(second, "netscape.hst"));
+			Assert.Equal(6, netscape.countCache());
+			Assert.Equal(2, netscape.countHistory());
+			int blocks = 0;
+			netscape.AdvanceBlock += (sender, e) => {
+				Assert.Same(netscape, sender);
+				if (++blocks == 1) netscape.skipWipe();
+			};
+
+			CYCore.CleanResults results = netscape.clean(DebrisList.CACHE, null, 1, 1);
+			Assert.Equal(1, blocks);
+			Assert.Single(results.WipeResults.Completed);
+			Assert.Equal(6, results.DeleteResults.DeletedFiles.Length);
+			Assert.Equal(0, netscape.countCache());
+			// The next clean wipes again.
+			Assert.Equal(2, netscape.clean(DebrisList.HISTORY, null, 1, 1).WipeResults.Completed.Length);
+		}
+
+		[Fact]
+		public void missingProfilesAndDisabledCleansCountNothing() {
+			string missing = Path.Combine(TestSupport.tempDir(), "gone/prefs.js");
+			WebBrowser.Mozilla.Netscape netscape = newNetscape(missing);
+			Assert.Equal(0, netscape.countAddresses() + netscape.countCache() + netscape.countCookies() + netscape.countHistory());
+			Assert.Empty(netscape.getCookies());
+			foreach (DebrisList debris in new DebrisList[] { DebrisList.ADDRESSES, DebrisList.CACHE, DebrisList.COOKIES, DebrisList.HISTORY })
+				Assert.Empty(netscape.clean(debris, null, 3, 100).DeleteResults.DeletedFiles);
+
+			string folder = TestSupport.tempDir();
+			netscape = newNetscape(makeProfile(folder, "history.dat"));
+			Assert.Equal(2, netscape.countAddresses());
+			new CYCore.Settings(new Config.RegistryConfiguration()).enableNetscape = false;
+			Assert.Equal(0, netscape.countAddresses() + netscape.countCache() + netscape.countCookies() + netscape.countHistory());
+			Assert.Empty(netscape.clean(DebrisList.CACHE, null).DeleteResults.DeletedFiles);
+			Assert.Equal(3, Directory.GetFiles(Path.Combine(folder, "Cache")).Length);
 		}
 	}
 }

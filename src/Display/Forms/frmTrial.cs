@@ -119,7 +119,7 @@ namespace Display.Forms
 			this.labelTitle.ForeColor = System.Drawing.Color.FromArgb(((System.Byte)(0)), ((System.Byte)(0)), ((System.Byte)(108)));
 			this.labelTitle.Location = new System.Drawing.Point(8, 48);
 			this.labelTitle.Name = "labelTitle";
-			this.labelTitle.Size = new System.Drawing.Size(432, 16);
+			this.labelTitle.Size = new System.Drawing.Size(432, 24);
 			this.labelTitle.TabIndex = 2;
 			this.labelTitle.Text = "label2";
 			this.labelTitle.TextAlign = System.Drawing.ContentAlignment.MiddleCenter;
