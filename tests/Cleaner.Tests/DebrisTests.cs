@@ -34,10 +34,6 @@ namespace Cleaner.Tests {
 			return type.GetField(name, ANY).GetValue(o);
 		}
 
-		private static void main(params string[] args) {
-			typeof(CYCore.CleanManager).GetMethod("Main", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[] { args });
-		}
-
 		private static void shell(string command, string args) {
 			try { Process.Start(new ProcessStartInfo(command, args) { UseShellExecute = false }).WaitForExit(); } catch (Exception) { }
 		}
@@ -75,7 +71,7 @@ namespace Cleaner.Tests {
 				extendedCount = TestSupport.control<CheckBox>(window, "checkBoxMyDebris").Text;
 				window.Close();
 			});
-			main();
+			TestSupport.main();
 
 			Assert.Equal("My Debris (3):", count);
 			Assert.Equal("My Debris (5):", extendedCount);
@@ -187,7 +183,7 @@ namespace Cleaner.Tests {
 					listed = TestSupport.control<TextBox>(f, "textBoxFiles").Text;
 					TestSupport.control<Button>(f, answer).PerformClick();
 				});
-				main("/wipe", x + Data.Constants.COMMAND_LINE_DIVIDE + y);
+				TestSupport.main("/wipe", x + Data.Constants.COMMAND_LINE_DIVIDE + y);
 				Assert.Equal(x + "\r\n" + y + "\r\n", listed);
 				Assert.Equal(answer == "buttonNo", File.Exists(x) && File.Exists(y));
 			}

@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using System.Reflection;
 using System.Windows.Forms;
 using Data;
 using Xunit;
@@ -33,8 +32,6 @@ namespace Cleaner.Tests {
 			string profile = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "Mozilla/Profiles/" + Path.GetRandomFileName());
 			makeProfile(profile, "history.dat");
 			CYCore.Settings settings = new CYCore.Settings(new Config.RegistryConfiguration());
-			// OK writes the start-up choice under the Run key, which every Windows has.
-			Microsoft.Win32.Registry.LocalMachine.CreateSubKey(@"SOFTWARE\Microsoft\Windows\CurrentVersion\Run").Close();
 			string messages = "";
 			try {
 				TestSupport.answerMessageBox(DialogResult.OK, text => messages += text + "|");
@@ -96,7 +93,7 @@ namespace Cleaner.Tests {
 					}
 				f.Close();
 			});
-			typeof(CYCore.CleanManager).GetMethod("Main", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[] { new string[0] });
+			TestSupport.main();
 
 			Assert.Equal("Addresses (0; Netscape):|Cache (0; 3 Netscape):|Cookies (0; 0 excluded; 4 Netscape; 0 excluded):|History (0; Netscape):|", labels);
 			Assert.Equal("Enabled", status);

@@ -1,13 +1,9 @@
-using System.Reflection;
+using System.IO;
 using System.Windows.Forms;
 using Xunit;
 
 namespace Cleaner.Tests {
 	public class StartTests {
-		private static void main(params string[] args) {
-			typeof(CYCore.CleanManager).GetMethod("Main", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[] { args });
-		}
-
 		[Fact]
 		public void startShowsTrialNoticeThenMainWindowWithCounts() {
 			TestSupport.reset();
@@ -24,7 +20,7 @@ namespace Cleaner.Tests {
 					labels += TestSupport.control<CheckBox>(f, name).Text + "|";
 				f.Close();
 			});
-			main();
+			TestSupport.main();
 
 			Assert.Equal("You are on day 1 of your 30-day trial period.", notice);
 			Assert.Equal(Data.Constants.TRIAL_TITLE, title);
@@ -33,15 +29,35 @@ namespace Cleaner.Tests {
 		}
 
 		[Fact]
+		public void autoCleansWithTheSavedSettingsPastTheNoticeAndTheListing() {
+			TestSupport.reset();
+			string file = Path.Combine(TestSupport.tempDir(), "debris.txt");
+			File.WriteAllText(file, "debris");
+			CYCore.Settings settings = new CYCore.Settings(new Config.RegistryConfiguration());
+			settings.fileDebris = new string[] { file };
+			settings.displayProgressScreen = false;
+			string listed = null;
+			TestSupport.whenShown<Display.Forms.frmTrial>(f => f.Close());
+			TestSupport.whenShown<Display.frmDialogTextbox>(f => {
+				listed = TestSupport.control<TextBox>(f, "textBoxFiles").Text;
+				TestSupport.control<Button>(f, "buttonYes").PerformClick();
+			});
+			TestSupport.main(Data.Constants.AUTOCLEAN_SWITCH);
+
+			Assert.Equal(file + "\r\n", listed);
+			Assert.False(File.Exists(file));
+		}
+
+		[Fact]
 		public void loadAndUnloadAddAndRemoveTheShellEntry() {
 			string command = @"*\shell\" + Data.Constants.TITLE + @"\command";
-			main("/load");
+			TestSupport.main("/load");
 			using (Microsoft.Win32.RegistryKey key = Microsoft.Win32.Registry.ClassesRoot.OpenSubKey(command)) {
 				Assert.Equal("\"" + Application.ExecutablePath + "\" /wipe \"%1\"", key.GetValue(""));
 			}
 			Assert.NotNull(Microsoft.Win32.Registry.ClassesRoot.OpenSubKey(@"Directory\shell\" + Data.Constants.TITLE + @"\command"));
 
-			main("/unload");
+			TestSupport.main("/unload");
 			Assert.Null(Microsoft.Win32.Registry.ClassesRoot.OpenSubKey(@"*\shell\" + Data.Constants.TITLE));
 			Assert.Null(Microsoft.Win32.Registry.ClassesRoot.OpenSubKey(@"Directory\shell\" + Data.Constants.TITLE));
 		}

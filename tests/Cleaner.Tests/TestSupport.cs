@@ -30,6 +30,9 @@ namespace Cleaner.Tests {
 				((Form)handled[i]).Dispose();
 			handled.Clear();
 			Registry.CurrentUser.DeleteSubKeyTree(@"Software\" + Data.Constants.TITLE, false);
+			// The keys that every Windows has and the start command creates.
+			foreach (string name in new string[] { "Run", "RunOnce" })
+				Registry.LocalMachine.CreateSubKey(@"Software\Microsoft\Windows\CurrentVersion\" + name).Close();
 			foreach (string name in new string[] { "always.dat", "never.dat" })
 				File.Delete(Path.Combine(Application.StartupPath, name));
 		}
@@ -94,6 +97,13 @@ namespace Cleaner.Tests {
 		/// </summary>
 		public static T control<T>(Form form, string name) where T : class {
 			return form.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance).GetValue(form) as T;
+		}
+
+		/// <summary>
+		/// Runs the program's start with the command line arguments given.
+		/// </summary>
+		public static void main(params string[] args) {
+			typeof(CYCore.CleanManager).GetMethod("Main", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[] { args });
 		}
 
 		/// <summary>
