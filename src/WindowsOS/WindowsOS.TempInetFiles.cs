@@ -107,8 +107,8 @@ namespace WindowsOS {
                     if (!more && bufferSize > size) {
                         size = bufferSize;
                         buffer = Marshal.ReAllocHGlobal(buffer, (IntPtr)size);
+                        more = FindNextUrlCacheEntry(handle, buffer, ref bufferSize);
                     }
-                    more = FindNextUrlCacheEntry(hEnum, buffer, ref bufferSize);
                 } while (more || Marshal.GetLastWin32Error() != ERROR_NO_MORE_ITEMS);
                 FindCloseUrlCache(handle);
                 FindCloseUrlCache(hEnum);

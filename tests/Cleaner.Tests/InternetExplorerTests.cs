@@ -14,7 +14,7 @@ namespace Cleaner.Tests {
 		private static readonly string indexDat = Path.Combine(Application.StartupPath, Constants.SCRIPT_CACHE_FILENAME);
 
 		/// <summary>
-		/// Fresh settings, two typed URLs and three history entries (the first with a local file),
+		/// Fresh settings, two typed URLs and three history entries (the last with a local file),
 		/// one cookie entry; returns the first history entry's local file.
 		/// </summary>
 		private static string setUp() {
@@ -25,8 +25,9 @@ namespace Cleaner.Tests {
 			}
 			string page = Path.Combine(TestSupport.tempDir(), "page.htm");
 			File.WriteAllText(page, "page");
-			File.WriteAllText(cacheFile, "visited:http://one.example/\t" + page + "\nvisited:http://two.example/\t\n"
-				+ "visited:http://three.example/longer/\t\ncookie:user@one.example/\t\n");
+			// Each entry longer than the one before, so that each needs a larger buffer.
+			File.WriteAllText(cacheFile, "visited:http://two.example/\t\nvisited:http://three.example/longer/\t\n"
+				+ "visited:http://one.example/\t" + page + "\ncookie:user@one.example/\t\n");
 			return page;
 		}
 
