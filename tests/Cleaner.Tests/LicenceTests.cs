@@ -24,16 +24,12 @@ namespace Cleaner.Tests {
 			TestSupport.reset();
 			string message = null;
 			bool noticeOpen = false;
-			Display.Forms.frmLicenseData licence = null;
 			TestSupport.whenShown<Display.Forms.frmTrial>(f => {
 				TestSupport.control<Button>(f, "buttonLicenseData").PerformClick();
-				// The notice never disposes the entry; the message box it owned, finalized later,
-				// would lay it out on finalized fonts, which stops the runner.
-				licence.Dispose();
 				noticeOpen = f.Visible;
 				f.Close();
 			});
-			TestSupport.whenShown<Display.Forms.frmLicenseData>(f => enterLicence(licence = f, "Jane Example", "123456", "987654", s => message = s));
+			TestSupport.whenShown<Display.Forms.frmLicenseData>(f => enterLicence(f, "Jane Example", "123456", "987654", s => message = s));
 			CYCore.CleanManager cleaner = new CYCore.CleanManager();
 
 			Assert.Contains("not valid", message);

@@ -275,6 +275,7 @@ namespace Display.Forms
 			// This shows license data entry window
 			frmLicenseData vw_license = new frmLicenseData(this.cleaner.UserManager) ;
 			vw_license.ShowDialog() ;
+			vw_license.Dispose() ;
 			// The dialog closes only if license entry left the user licensed; otherwise it stays
 			// open.
 			if (cleaner.UserManager.isLicensed())
