@@ -54,6 +54,7 @@ namespace CYCore {
         
         public bool checkLicense(string name, int order_number, long license_number) {
             if (name == null || name.Length < MIN_NAME_LENGTH || 
+                        license_number <= 0 ||
                         order_number < LOWER_ORDER_NUMBER || 
                         order_number > UPPER_ORDER_NUMBER || 
                         isBlockedOrderNumber(order_number)) {

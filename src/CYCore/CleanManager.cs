@@ -747,7 +747,7 @@ namespace CYCore {
 			}
 
             // The fast count decides whether file debris has anything to clean.
-            if (getFileDebrisCount(false) > 0) {
+            if (settings.clearMyDebris && getFileDebrisCount(false) > 0) {
                 // Marking NONE routes a skip request to the file debris.
                 browser_in_progress = Data.BrowserList.NONE;
                 onNewPhase(new CleanInfo(Data.BrowserList.NONE, Data.DebrisList.MY_DEBRIS));

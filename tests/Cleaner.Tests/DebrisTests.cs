@@ -96,6 +96,15 @@ namespace Cleaner.Tests {
 		[Fact]
 		public void cleanWipesThenDeletesMyDebrisAndOnlyDeletesWithSecureCleanOff() {
 			TestSupport.reset();
+			// With My Debris unticked the listed files stay.
+			string[] kept = makeDebris(TestSupport.tempDir());
+			CYCore.CleanManager unticked = TestSupport.newCleaner();
+			unticked.Settings.clearMyDebris = false;
+			unticked.FileDebris.addFiles(kept);
+			unticked.clean(false, false);
+			Assert.True(File.Exists(kept[0]) && File.Exists(kept[1]) && Directory.GetFiles(kept[2]).Length == 2);
+			unticked.GUI.Dispose();
+			TestSupport.reset();
 			string[] rows = new string[2];
 			for (int run = 0; run < 2; run++) {
 				string dir = TestSupport.tempDir();

@@ -22,21 +22,32 @@ namespace Cleaner.Tests {
 		[Fact]
 		public void refusedLicenceFromTheTrialNoticeLeavesATrial() {
 			TestSupport.reset();
-			string message = null;
+			string[] messages = new string[2];
 			bool noticeOpen = false;
 			TestSupport.whenShown<Display.Forms.frmTrial>(f => {
+				TestSupport.control<Button>(f, "buttonLicenseData").PerformClick();
 				TestSupport.control<Button>(f, "buttonLicenseData").PerformClick();
 				noticeOpen = f.Visible;
 				f.Close();
 			});
-			TestSupport.whenShown<Display.Forms.frmLicenseData>(f => enterLicence(f, "Jane Example", "123456", "987654", s => message = s));
+			TestSupport.whenShown<Display.Forms.frmLicenseData>(f => enterLicence(f, "Jane Example", "123456", "987654", s => messages[0] = s));
+			TestSupport.whenShown<Display.Forms.frmLicenseData>(f => enterLicence(f, "Jane Example", "123456", "0", s => messages[1] = s));
 			CYCore.CleanManager cleaner = new CYCore.CleanManager();
 
-			Assert.Contains("not valid", message);
+			Assert.Contains("not valid", messages[0]);
+			Assert.Contains("not valid", messages[1]);
 			Assert.True(noticeOpen);
 			Assert.False(cleaner.Licensed);
 			Assert.Equal(Data.Constants.TRIAL_TITLE, cleaner.GUI.Text);
 			Assert.NotEqual("Jane Example", cleaner.Settings.userName);
+			cleaner.GUI.Dispose();
+
+			// A stored name and order number without a licence number start a trial too.
+			cleaner.Settings.userName = "Jane Example";
+			cleaner.Settings.orderNumber = 123456;
+			cleaner = TestSupport.newCleaner();
+			Assert.False(cleaner.Licensed);
+			Assert.Equal(Data.Constants.TRIAL_TITLE, cleaner.GUI.Text);
 			cleaner.GUI.Dispose();
 		}
 

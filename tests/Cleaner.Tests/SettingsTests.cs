@@ -45,7 +45,8 @@ namespace Cleaner.Tests {
 			Assert.Equal("Satisfies guidelines for commercial use.", guideline);
 			Assert.True(settings.startWithWindows);
 			RegistryKey run = Registry.LocalMachine.OpenSubKey(RUN_KEY);
-			Assert.Equal(new string[] { Application.ExecutablePath }, System.Array.ConvertAll(run.GetValueNames(), name => (string)run.GetValue(name)));
+			Assert.Equal(new string[] { Data.Constants.TITLE }, run.GetValueNames());
+			Assert.Equal(Application.ExecutablePath, run.GetValue(Data.Constants.TITLE));
 		}
 
 		[Fact]
