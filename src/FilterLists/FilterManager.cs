@@ -58,8 +58,9 @@ namespace FilterLists {
 		}
 
 		/// <summary>
-		/// Drops each entry that a broader entry of the same list already covers (repeats never
-		/// get in: adding takes an address off every list first),
+		/// Drops each entry without wildcards that a broader entry of the same list matches (repeats
+		/// never get in: adding takes an address off every list first; wildcard entries all stay,
+		/// as one matching the other's text does not show that it decides all its cookies),
 		/// unless an entry of another list, at least as specific as that broader one, overlaps it
 		/// (one matches the other's text) and so could decide its cookies otherwise once it is gone.
 		/// </summary>
@@ -68,6 +69,7 @@ namespace FilterLists {
 				foreach (CookieAddress entry in lists[a].ToArray()) {
 					foreach (CookieAddress broader in lists[a]) {
 						if (!broader.Equals(entry) && broader.getSpecificLevel() <= entry.getSpecificLevel()
+								&& (entry.getSpecificLevel() == SpecificLevel.HOST_SPECIFIC || entry.getSpecificLevel() == SpecificLevel.SPECIFIC)
 								&& broader.matches(entry) && !contested(entry, broader, a)) {
 							lists[a].Remove(entry);
 							break;

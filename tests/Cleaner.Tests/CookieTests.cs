@@ -154,6 +154,15 @@ namespace Cleaner.Tests {
 			m.compress();
 			Assert.Equal(new CookieAddress[] { ca("*.example.com"), ca("ads.example.com:keep") }, m.getAccepts());
 			Assert.Equal(CookieAction.ACCEPT, m.characterize(ca("ads.example.com:keep")));
+
+			// Wildcard entries that match each other's text both stay.
+			foreach (string narrower in new string[] { "?.example.com", "+.example.com" }) {
+				m = new FilterManager(new CookieAddress[] { ca("*.example.com"), ca(narrower) }, null, null);
+				m.compress();
+				Assert.Equal(new CookieAddress[] { ca("*.example.com"), ca(narrower) }, m.getAccepts());
+				Assert.Equal(CookieAction.ACCEPT, m.characterize(ca("www.example.com")));
+				Assert.Equal(CookieAction.ACCEPT, m.characterize(ca("example.com")));
+			}
 		}
 
 		[Fact]
