@@ -9,17 +9,7 @@ namespace Config{
 	/// key/value pairs. Every call reads or writes the registry at once.
 	/// </summary>
 	public class RegistryConfiguration : Configuration{
-		private readonly string root;
-
-		public RegistryConfiguration() : this(@"Software\" + Data.Constants.TITLE) {
-		}
-
-		/// <summary>
-		/// root is the path of the configuration's key under HKEY_CURRENT_USER.
-		/// </summary>
-		public RegistryConfiguration(string root){
-			this.root = root;
-		}
+		private readonly string root = @"Software\" + Data.Constants.TITLE;
 
 		/// <summary>
 		/// Opens the key of a group (the root key for a null or empty group); null when it does not

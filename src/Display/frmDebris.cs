@@ -130,7 +130,6 @@ namespace Display
 			this.listBox.SelectionMode = System.Windows.Forms.SelectionMode.MultiExtended;
 			this.listBox.Size = new System.Drawing.Size(408, 142);
 			this.listBox.TabIndex = 0;
-			this.listBox.KeyDown += new System.Windows.Forms.KeyEventHandler(this.listBox_KeyDown);
 			this.listBox.SelectedIndexChanged += new System.EventHandler(this.listBox_SelectedIndexChanged);
 			// 
 			// labelTotal
@@ -290,14 +289,6 @@ namespace Display
 		private void listBox_SelectedIndexChanged(object sender, System.EventArgs e)
 		{
 			this.buttonRemove.Enabled = (this.listBox.SelectedItems.Count > 0);
-		}
-
-		private void listBox_KeyDown(object sender, System.Windows.Forms.KeyEventArgs e)
-		{
-			if(e.KeyCode == Keys.Delete)
-			{
-				buttonRemove_Click(sender, null);
-			}
 		}
 	}
 }

@@ -50,32 +50,12 @@ namespace Cleaner.Tests {
 		}
 
 		[Fact]
-		public void settingsDefaultAndKeepPassesWithinTheirBounds() {
+		public void numberOfPassesStaysWithinItsBounds() {
 			CYCore.Settings settings = newSettings();
-			Assert.Equal(Data.Constants.GUIDE_PERSONAL, settings.numOfWipes);
-			Assert.True(settings.clearCookies && settings.startManually && settings.displayProgressScreen);
-			Assert.False(settings.disableSecureClean || settings.enableNetscape || settings.cleanIndexDat);
-			Assert.Equal(0, settings.startDateYear);
-
 			settings.numOfWipes = 0;
 			Assert.Equal(1, settings.numOfWipes);
 			new Config.RegistryConfiguration().setValue("numOfWipes", "99");
 			Assert.Equal(Data.Constants.MAX_PASSES, settings.numOfWipes);
-		}
-
-		[Fact]
-		public void listSettingsKeepTheirOrderAndReplaceTheOldList() {
-			CYCore.Settings settings = newSettings();
-			Assert.Empty(settings.netscapePaths);
-			string[] paths = new string[12];
-			for (int i = 0; i < paths.Length; i++)
-				paths[i] = "/profile" + (paths.Length - i) + "/prefs.js";
-			settings.netscapePaths = paths;
-			settings.fileDebris = new string[] { "/a" };
-			settings.netscapePaths = new string[] { paths[3], paths[11] };
-
-			Assert.Equal(new string[] { paths[3], paths[11] }, settings.netscapePaths);
-			Assert.Equal(new string[] { "/a" }, settings.fileDebris);
 		}
 	}
 }

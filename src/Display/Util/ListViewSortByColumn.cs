@@ -11,11 +11,6 @@ namespace Display.Util {
 		public int column;
 		public bool descending;
 
-		public ListViewSortByColumn() {
-			column = 0;
-			descending = false;
-		}
-
 		public int Compare(object x, object y) {
 			int result = String.Compare(columnText((ListViewItem)x), columnText((ListViewItem)y), true);
 			return descending ? -result : result;

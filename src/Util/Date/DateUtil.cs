@@ -9,24 +9,19 @@ namespace Util.Date{
 
 		/// <summary>
 		/// A Windows FILETIME (100-nanosecond intervals since 1601, UTC) given as its low and high
-		/// 32-bit words, as local time. A value out of DateTime's range gives DateTime.MaxValue.
+		/// 32-bit words, as local time.
 		/// </summary>
 		public static DateTime convertFiletime(uint low, uint high){
-			long filetime = ((long)high << 32) | low;
-			try{
-				return DateTime.FromFileTimeUtc(filetime).ToLocalTime();
-			}catch(ArgumentOutOfRangeException){
-				return DateTime.MaxValue;
-			}
+			return DateTime.FromFileTimeUtc(((long)high << 32) | low).ToLocalTime();
 		}
 
 		/// <summary>
 		/// The date as a Windows FILETIME split into {low, high} 32-bit words; the reverse of
-		/// convertFiletime. A date before 1601 gives 0.
+		/// convertFiletime.
 		/// </summary>
 		public static uint[] convertDatetime(DateTime date){
 			DateTime utc = (date.Kind == DateTimeKind.Local) ? date.ToUniversalTime() : date;
-			long filetime = Math.Max(0, utc.Ticks - FILETIME_START.Ticks);
+			long filetime = utc.Ticks - FILETIME_START.Ticks;
 			return new uint[] {(uint)(filetime & 0xFFFFFFFF), (uint)(filetime >> 32)};
 		}
 

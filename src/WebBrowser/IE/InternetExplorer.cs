@@ -8,7 +8,6 @@ using CYDebris;
 using CYDebris.IE;
 using Data;
 using FilterLists;
-using Util.FileClorox;
 using WindowsOS;
 
 namespace WebBrowser.IE{
@@ -87,7 +86,7 @@ namespace WebBrowser.IE{
 		/// </summary>
 		public override CleanResults clean(DebrisList debris, FilterManager excludes, int wipe_times, int block_size){
 			debris_in_progress = debris;
-			if (debris == DebrisList.INDEX_DAT) return cleanIndexDat(wipe_times);
+			if (debris == DebrisList.INDEX_DAT) return cleanIndexDat(wipe_times, block_size);
 			Debris store = getDebris(debris);
 			if (store == null) return new CleanResults(null, new DeleteResults());
 			if (debris == DebrisList.COOKIES) return cookies.clean(excludes, wipe_times);
@@ -129,26 +128,12 @@ namespace WebBrowser.IE{
 		}
 
 		/// <summary>
-		/// Wipes the old index files as one block when wipe_times > 0, then deletes them.
+		/// Wipes the old index files when wipe_times > 0, then deletes them, as FileDebris does.
 		/// </summary>
-		private CleanResults cleanIndexDat(int wipe_times){
-			string[] files = getIndexDatFiles();
-			CloroxResults wipe_results = null;
-			if (wipe_times > 0 && files.Length > 0){
-				wipe_results = new FileClorox().bleach(files, wipe_times);
-				OnAdvanceBlock(this, null);
-			}
-			DeleteAction[] actions = new DeleteAction[files.Length];
-			for (int i = 0; i < files.Length; i++){
-				try{
-					File.Delete(files[i]);
-					actions[i] = DeleteAction.DELETED;
-				}
-				catch{
-					actions[i] = DeleteAction.NOT_DELETED;
-				}
-			}
-			return new CleanResults(wipe_results, new DeleteResults(files, actions));
+		private CleanResults cleanIndexDat(int wipe_times, int block_size){
+			FileDebris files = new FileDebris(getIndexDatFiles());
+			files.AdvanceBlock += new EventHandler(OnAdvanceBlock);
+			return (wipe_times > 0) ? files.clean(wipe_times, block_size) : files.clean();
 		}
 	}
 }
