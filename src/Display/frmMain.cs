@@ -735,7 +735,7 @@ namespace Display
 
 		private void helpIndex_Click(object sender, System.EventArgs e)
 		{
-			Help.ShowHelp(this, HELPFILE, HelpNavigator.Index);
+			if (Environment.OSVersion.Platform == PlatformID.Unix) Help.ShowHelp(this, HELPFILE); else Help.ShowHelp(this, HELPFILE, HelpNavigator.Index);
 		}
 
 		private void frmMain_Load(object sender, System.EventArgs e)

@@ -838,7 +838,7 @@ namespace Display {
 
 		private void buttonHelp_Click(object sender, System.EventArgs e) {
 			// The help file is expected in the executable's folder.
-			Help.ShowHelp(this, Application.StartupPath + @"\cybrhelp.chm", HelpNavigator.Topic, "settings.htm");
+			Help.ShowHelp(this, Application.StartupPath + @"\cybrhelp.chm", "settings.htm");
 		}
 	}
 }

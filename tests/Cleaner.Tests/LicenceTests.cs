@@ -83,9 +83,8 @@ namespace Cleaner.Tests {
 		}
 
 		[Fact]
-		public void helpMenuHandsTheHelpFileToTheViewerAndSupportToTheBrowser() {
+		public void helpMenuAndBuyNowHandTheHelpFileToTheViewerAndSupportToTheBrowser() {
 			TestSupport.reset();
-			CYCore.CleanManager cleaner = TestSupport.newCleaner();
 			string dir = TestSupport.tempDir(), log = Path.Combine(dir, "log");
 			foreach (string name in new string[] { "viewer", "xdg-open" }) {
 				File.WriteAllText(Path.Combine(dir, name), "#!/bin/sh\necho \"$(basename $0) $@\" >> " + log + "\n");
@@ -94,22 +93,31 @@ namespace Cleaner.Tests {
 			string path = Environment.GetEnvironmentVariable("PATH"), viewer = Environment.GetEnvironmentVariable("MONO_HELP_VIEWER");
 			Environment.SetEnvironmentVariable("MONO_HELP_VIEWER", Path.Combine(dir, "viewer"));
 			Environment.SetEnvironmentVariable("PATH", dir + ":" + path);
+			CYCore.CleanManager cleaner = null;
 			try {
+				TestSupport.whenShown<Display.Forms.frmTrial>(f => {
+					TestSupport.control<Button>(f, "buttonBuyNow").PerformClick();
+					f.Close();
+				});
+				cleaner = new CYCore.CleanManager();
 				Menu.MenuItemCollection items = TestSupport.control<ContextMenu>(cleaner.GUI, "contextMenuHelp").MenuItems;
 				items[0].PerformClick();
+				items[1].PerformClick();
 				items[2].PerformClick();
-				for (int i = 0; i < 50 && (!File.Exists(log) || File.ReadAllLines(log).Length < 2); i++)
+				for (int i = 0; i < 50 && (!File.Exists(log) || File.ReadAllLines(log).Length < 4); i++)
 					Thread.Sleep(100);
 			} finally {
 				Environment.SetEnvironmentVariable("PATH", path);
 				Environment.SetEnvironmentVariable("MONO_HELP_VIEWER", viewer);
-				cleaner.GUI.Dispose();
+				if (cleaner != null) cleaner.GUI.Dispose();
 			}
 
 			string[] lines = File.ReadAllLines(log);
-			Array.Sort(lines);
-			Assert.Equal("viewer " + Path.Combine(Application.StartupPath, "cybrhelp.chm"), lines[0]);
-			Assert.StartsWith("xdg-open http://", lines[1]);
+			Array.Sort(lines, StringComparer.Ordinal);
+			string file = Path.Combine(Application.StartupPath, "cybrhelp.chm");
+			Assert.True(File.Exists(file));
+			Assert.Equal(new string[] { "viewer " + file, "viewer " + file, "viewer " + file + "::/how_to_buy.htm" }, new ArraySegment<string>(lines, 0, 3));
+			Assert.StartsWith("xdg-open http://", lines[3]);
 		}
 
 		[Fact]

@@ -285,7 +285,7 @@ namespace Display.Forms
 		private void buttonBuyNow_Click(object sender, System.EventArgs e)
 		{
 			// Shows the help topic on how to buy
-			Help.ShowHelp(this, Application.StartupPath + @"\cybrhelp.chm", HelpNavigator.Topic, @"how_to_buy.htm") ;
+			Help.ShowHelp(this, Application.StartupPath + @"\cybrhelp.chm", @"how_to_buy.htm") ;
 		}
 
 	}
