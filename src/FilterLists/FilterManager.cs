@@ -67,9 +67,10 @@ namespace FilterLists {
 		public void compress() {
 			for (int a = 0; a < lists.Length; a++) {
 				foreach (CookieAddress entry in lists[a].ToArray()) {
+					SpecificLevel level = entry.getSpecificLevel();
+					if (level != SpecificLevel.HOST_SPECIFIC && level != SpecificLevel.SPECIFIC) continue;
 					foreach (CookieAddress broader in lists[a]) {
-						if (!broader.Equals(entry) && broader.getSpecificLevel() <= entry.getSpecificLevel()
-								&& (entry.getSpecificLevel() == SpecificLevel.HOST_SPECIFIC || entry.getSpecificLevel() == SpecificLevel.SPECIFIC)
+						if (!broader.Equals(entry) && broader.getSpecificLevel() <= level
 								&& broader.matches(entry) && !contested(entry, broader, a)) {
 							lists[a].Remove(entry);
 							break;

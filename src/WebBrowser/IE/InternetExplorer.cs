@@ -82,7 +82,7 @@ namespace WebBrowser.IE{
 
 		/// <summary>
 		/// Cleans one kind of debris; with wipe_times > 0 the cache, cookie and index files are
-		/// overwritten first (the cache in blocks of block_size). Only cookies use excludes.
+		/// overwritten first (the cache and index files in blocks of block_size). Only cookies use excludes.
 		/// </summary>
 		public override CleanResults clean(DebrisList debris, FilterManager excludes, int wipe_times, int block_size){
 			debris_in_progress = debris;
