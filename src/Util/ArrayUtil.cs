@@ -187,17 +187,19 @@ namespace Util{
 			for(int i=0;i<a.Length;i++){
 				bool b = comparer==null?comp.CompareTo(a.GetValue(i))>=cmp:comparer.Compare(compare_to,a.GetValue(i))>=cmp;
 				if(b){
-					// In a sorted array this takes the first match, which is the closest lower one
-					// only if the order is descending.
+					// In an ascending array the matches come first, so the last match is the
+					// closest lower one.
 					if(sorted){
 						index=i;
-						i=a.Length;
 					}else{
 						if(index==-1) index=i;
 						// Unsorted arrays keep the largest matching element seen so far.
 						bool b2 = comparer==null?((IComparable)a.GetValue(i)).CompareTo(a.GetValue(index))>0:comparer.Compare(a.GetValue(i),a.GetValue(index))>0;
 						index = b2?i:index;
 					}
+				}else if(sorted){
+					// The first element that does not match ends the matches.
+					i=a.Length;
 				}
 			}
 			return index;

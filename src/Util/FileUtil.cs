@@ -25,7 +25,7 @@ namespace Util
 		/// <summary>
 		/// random character locations to overwrite
 		/// </summary>
-		private static int[] randomOverwriteIndexes = new int[]{11, 39, 64, 92}; 
+		private static int[] randomOverwriteIndexes = new int[]{11, 38, 63, 90}; 
 		/// <summary>
 		/// bleaches the file using a garbage write to make it 
 		/// harder for recovery software to catch what should 
@@ -71,8 +71,8 @@ namespace Util
 				{
 					for(int rand = 0; rand < 10; rand ++)
 					{
-						// Each index starts a run of 10 bytes to randomize: 11 to 20, 39 to 48, 64
-						// to 73 and 92 to 101. Random.Next(255) never returns 255.
+						// Each index starts a run of 10 bytes to randomize, the digits of overwrite_text:
+						// 11 to 20, 38 to 47, 63 to 72 and 90 to 99. Random.Next(255) never returns 255.
 						bytes[randomOverwriteIndexes[a] + rand] = (byte) Convert.ToChar(random.Next(255));
 					}
 				}
@@ -127,14 +127,11 @@ namespace Util
 			if(rename)
 			{
 				String fileExt, fileName, path;
-				Uri file = new Uri(filepath, true);
 				int ind;
-				String[] segments = file.Segments;
 				
-				// rebuild
-				path = Util.ArrayUtil.toString(segments, String.Empty, 0,
-					segments.Length - 1);
-				fileName = segments[segments.Length-1];
+				// rebuild: the folder as given, with its trailing separator
+				fileName = Path.GetFileName(filepath);
+				path = filepath.Substring(0, filepath.Length - fileName.Length);
 
 				// extension issues
 				fileExt = String.Empty;

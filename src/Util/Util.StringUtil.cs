@@ -118,7 +118,7 @@ namespace Util {
             leading = s.Length - temp.Length;
             s = temp.TrimEnd(WHITE_SPACE);
             trailing = temp.Length - s.Length;
-            tokens = s.Split(StringUtil.WHITE_SPACE);
+            tokens = s.Length > 0 ? s.Split(StringUtil.WHITE_SPACE) : new string[0];
             if (leading > 0)
                 sb.Append(new string(replacement, filter_adjacent ? 1 : leading));
             for (int i = 0; i < tokens.Length; i++) {
@@ -272,8 +272,8 @@ namespace Util {
             bool wouldapp0 = false;
             bool wouldapp1 = false;
             if (s != null && append != null) {
-                wouldapp0 = even_if_already || (front && !s.StartsWith(append));
-                wouldapp1 = even_if_already || (back && !s.EndsWith(append));
+                wouldapp0 = front && (even_if_already || !s.StartsWith(append));
+                wouldapp1 = back && (even_if_already || !s.EndsWith(append));
             }
             if (wouldapp0 || wouldapp1) {
                 StringBuilder sb = new StringBuilder();
@@ -457,7 +457,7 @@ namespace Util {
                             if (quote == single_quote) {
                                 quote = 0;
                             }
-                            else {
+                            else if (quote == 0) {
                                 if (Array.IndexOf(accept, c) >= 0)
                                     at = i;
                                 else
@@ -468,7 +468,7 @@ namespace Util {
                             if (quote == double_quote) {
                                 quote = 0;
                             }
-                            else {
+                            else if (quote == 0) {
                                 if (Array.IndexOf(accept, c) >= 0)
                                     at = i;
                                 else
@@ -515,11 +515,7 @@ namespace Util {
         public static string convertToBase64(string convert) {
             if (convert == null || convert.Length == 0)
                 return null;
-            char[] temp = convert.ToCharArray();
-            byte[] convertToBase = new byte[temp.Length];
-            for(int i=0;i<temp.Length;i++) {
-                convertToBase[i] = Convert.ToByte(temp[i]);
-            }
+            byte[] convertToBase = Encoding.UTF8.GetBytes(convert);
             return Convert.ToBase64String(convertToBase);
         }
         
@@ -527,11 +523,7 @@ namespace Util {
             if (temp == null || temp.Length == 0) 
                 return null;
             byte[] convertToChar = Convert.FromBase64String(temp);
-            string convert = null;
-            for(int i=0;i<convertToChar.Length;i++) {
-                convert += Convert.ToChar(convertToChar[i]);
-            }
-            return convert;
+            return Encoding.UTF8.GetString(convertToChar);
         }
     }
 }

@@ -238,10 +238,9 @@ namespace Util.FileClorox
 			// because the overload below rejects streams that cannot write.
 			FileStream fs = File.Open(filename, FileMode.Open);
 
-			verified = this.filePhaseVerified(fs, 0, fs.Length, phase);
-
-			// If verification throws, this Close is skipped and the stream stays open.
-			try { fs.Close(); } catch (Exception) { }
+			// The stream is closed even if verification throws.
+			try { verified = this.filePhaseVerified(fs, 0, fs.Length, phase); }
+			finally { try { fs.Close(); } catch (Exception) { } }
 			return (verified);
 		}
 
@@ -262,9 +261,8 @@ namespace Util.FileClorox
 			bool verified;
 			FileStream fs = File.Open(filename, FileMode.Open);
 
-			verified = this.filePhaseVerified(fs, offset, length, phase);
-			
-			try { fs.Close(); } catch (Exception) { }
+			try { verified = this.filePhaseVerified(fs, offset, length, phase); }
+			finally { try { fs.Close(); } catch (Exception) { } }
 			return (verified);
 		}
 		
@@ -321,9 +319,8 @@ namespace Util.FileClorox
 				// create a buffer to read in from the file, and read in the first
 				// READ_BUFFER_SIZE bytes.
 				byte[] buf = new byte[READ_BUFFER_SIZE];
-				// Reads run to the end of the file, not only to offset + length, so bytes past the
-				// range are counted too.
-				read_len = fs.Read(buf, 0, READ_BUFFER_SIZE);
+				// Reads stop at offset + length, so bytes past the range are not counted.
+				read_len = fs.Read(buf, 0, (int) Math.Min(READ_BUFFER_SIZE, length - total));
 
 				// while we have read in some bytes...
 				while ( read_len > 0 )
@@ -354,15 +351,15 @@ namespace Util.FileClorox
 					{
 						case CloroxCycle.ZEROS:
 							// stop once a non-zero byte was found
-							read_len = ( total > byte_value_zero ) ? 0 : fs.Read(buf, 0, READ_BUFFER_SIZE);
+							read_len = ( total > byte_value_zero ) ? 0 : fs.Read(buf, 0, (int) Math.Min(READ_BUFFER_SIZE, length - total));
 							break;
 						case CloroxCycle.ONES:
 							// stop once a non-ones byte was found
-							read_len = ( total > byte_value_ones ) ? 0 : fs.Read(buf, 0, READ_BUFFER_SIZE);
+							read_len = ( total > byte_value_ones ) ? 0 : fs.Read(buf, 0, (int) Math.Min(READ_BUFFER_SIZE, length - total));
 							break;
 						case CloroxCycle.RANDOM:
 							// stop once a byte that is neither zeros nor ones was found
-							read_len = ( total > byte_value_zero + byte_value_ones ) ? 0 : fs.Read(buf, 0, READ_BUFFER_SIZE);
+							read_len = ( total > byte_value_zero + byte_value_ones ) ? 0 : fs.Read(buf, 0, (int) Math.Min(READ_BUFFER_SIZE, length - total));
 							break;
 						default:
 							read_len = 0;
@@ -430,8 +427,8 @@ namespace Util.FileClorox
 
 			// The whole file length is overwritten from the start.
 			FileStream fs = File.Open(filename, FileMode.Open);
-			this.executeFilePhase(fs, 0, fs.Length, phase);
-			try { fs.Close(); } catch (Exception) { }
+			try { this.executeFilePhase(fs, 0, fs.Length, phase); }
+			finally { try { fs.Close(); } catch (Exception) { } }
 		}
 
 		/// <summary>
@@ -454,8 +451,8 @@ namespace Util.FileClorox
 			// OpenOrCreate here only matters if the file is removed between the Exists check and
 			// this line.
 			FileStream fs = File.Open(filename, FileMode.OpenOrCreate);
-			this.executeFilePhase(fs, 0, length, phase);
-			try { fs.Close(); } catch (Exception) { }
+			try { this.executeFilePhase(fs, 0, length, phase); }
+			finally { try { fs.Close(); } catch (Exception) { } }
 		}
 
 		/// <summary>
@@ -477,8 +474,8 @@ namespace Util.FileClorox
 			}
 
 			FileStream fs = File.Open(filename, FileMode.OpenOrCreate);
-			this.executeFilePhase(fs, offset, length, phase);
-			try { fs.Close(); } catch (Exception) { }
+			try { this.executeFilePhase(fs, offset, length, phase); }
+			finally { try { fs.Close(); } catch (Exception) { } }
 		}
 
 		/// <summary>

@@ -40,7 +40,9 @@ namespace Util.Text {
         }
         
         public override bool Equals(object o) {
-            return o is TextRegion && ((TextRegion)o).GetHashCode() == GetHashCode();
+            TextRegion r = o as TextRegion;
+            return r != null && (r.CaseSensitive ? r.regionFrom : r.regionFrom.ToLower()) == (CaseSensitive ? regionFrom : regionFrom.ToLower())
+                && (r.CaseSensitive ? r.regionTo : r.regionTo.ToLower()) == (CaseSensitive ? regionTo : regionTo.ToLower());
         }
         
         public override string ToString() {

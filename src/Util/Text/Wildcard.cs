@@ -239,8 +239,7 @@ namespace Util.Text {
             // A character after a backslash is emitted escaped, so it loses any wildcard meaning.
             if (nextCharEscaped) {
               nextCharEscaped = false;
-              sb.Append('\\');
-              sb.Append(next);
+              sb.Append(Regex.Escape(next.ToString()));
             } else  {
               switch (next) {
                 case '?':
@@ -269,12 +268,12 @@ namespace Util.Text {
                   nextCharEscaped = true;
                   break;
                 default:
-                  sb.Append(next);
+                  sb.Append(Regex.Escape(next.ToString()));
                   break;
               }
             }
           }
-          sb.Append(nextCharEscaped?@"\$":"$");
+          sb.Append(nextCharEscaped?@"\\$":"$");
           return new Regex(sb.ToString(), ignoreCase?RegexOptions.IgnoreCase:RegexOptions.None);
         }
 	}
