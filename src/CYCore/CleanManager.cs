@@ -468,7 +468,7 @@ namespace CYCore {
 				
 				// Declining returns before a status window or any event, so no clean start or end
 				// is raised.
-				if (actionbox.getResponse() == false) { return; }
+				if (actionbox.getResponse() == false) { actionbox.Dispose(); return; }
 				actionbox.Dispose();
 				
 				// Start status window
@@ -627,8 +627,8 @@ namespace CYCore {
 
                 // No, abort clean
                 if (result.Result == DialogResult.No) {
-                    // The clean end event is raised here and raised again by clean() when it
-                    // finishes.
+                    // The clean end event is raised here; clean() then stops without raising it
+                    // again.
                     onCleanEnd(null, null);
                     cont = false;
                 }
@@ -674,7 +674,8 @@ namespace CYCore {
         /// <summary>
         /// Method cleans all specified files belonging to the Internet Explorer browsers.
         /// </summary>
-        private void cleanIE() {
+        /// <returns>Whether or not to continue cleaning.</returns>
+        private bool cleanIE() {
             WebBrowser.IE.InternetExplorer ie;
             
             browser_in_progress = Data.BrowserList.IE;
@@ -690,9 +691,9 @@ namespace CYCore {
 			}
 			
 			if (settings.cleanIndexDat && settings.disableIE == false) {
-				// When the user answers No, the remaining IE phases are skipped, but the caller
-				// still goes on to Netscape and file debris.
-				if (initalizeIndexDatClean() == false) { return; }
+				// When the user answers No, the remaining IE phases are skipped, and the caller
+				// stops too, before Netscape and file debris.
+				if (initalizeIndexDatClean() == false) { return false; }
             }
 
             if (settings.clearCache && getCacheCount(Data.BrowserList.IE) > 0) {
@@ -716,6 +717,7 @@ namespace CYCore {
                 onNewPhase(new CleanInfo(Data.BrowserList.IE, Data.DebrisList.COOKIES));
                 browserClean(Data.DebrisList.COOKIES, Data.BrowserList.IE);
             }
+            return true;
         }
 
         /// <summary>
@@ -738,7 +740,7 @@ namespace CYCore {
 
             onCleanStart(this, null);
             if (settings.disableIE == false) {
-                cleanIE();
+                if (cleanIE() == false) { return; }
             }
 			
 			// Netscape is cleaned only when enabled and at least one profile path is set.
@@ -751,7 +753,7 @@ namespace CYCore {
                 // Marking NONE routes a skip request to the file debris.
                 browser_in_progress = Data.BrowserList.NONE;
                 onNewPhase(new CleanInfo(Data.BrowserList.NONE, Data.DebrisList.MY_DEBRIS));
-                cleanFiles(auto_clean);
+                cleanFiles(false);
                 // The debris list is rebuilt from the registry after cleaning so removed entries
                 // are no longer counted.
                 refreshFiles();

@@ -427,7 +427,17 @@ namespace CYDebris
 				this.children = new ArrayList();
 				// The scan recurses through every level here, so building the node reads the whole
 				// subtree at once.
-				String[] entries = Directory.GetFileSystemEntries(path);
+				String[] entries;
+				try
+				{
+					entries = Directory.GetFileSystemEntries(path);
+				}
+				catch
+				{
+					// A folder whose listing is denied is marked offline and has no children.
+					this.offline = true;
+					entries = new String[0];
+				}
 				for(int i = 0; i < entries.Length; i++)
 				{
 					this.children.Add(new FileDebrisType(entries[i]));

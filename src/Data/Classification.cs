@@ -27,8 +27,9 @@ namespace Data{
 		public static Classification parse(string s){
 			if(s==null) throw new ArgumentNullException("s");
 			
-			// A string with no '+' makes loc -1 and Substring throws.
+			// A string with no '+' has rating 0, as ToString writes it, e.g. "UNKNOWN".
 			int loc = s.IndexOf('+');
+			if(loc < 0) loc = s.Length;
 			// Length counts from the first '+' to the end, so "AD+++" gives 3; values above 4 are
 			// capped at 4.
 			int len = s.Length-loc;

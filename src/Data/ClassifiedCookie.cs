@@ -51,8 +51,8 @@ namespace Data{
 			this.exp_date = exp_date;
 			this.secure = secure;
 			SessionOnly = false;
-			// The hash is fixed at construction from ToString, so later changes to SessionOnly do
-			// not alter equality.
+			// The hash is taken from ToString at construction; fromDotNetCookie takes it again
+			// once it has set SessionOnly.
 			this.hashCode = this.ToString().GetHashCode();
 		}
 
@@ -86,15 +86,14 @@ namespace Data{
 		public bool isSecure() { return secure; }
 
 		/// <summary>
-		/// Equality compares only hash codes, so two different cookies whose strings collide count
-		/// as equal.
+		/// Two cookies are equal when their strings are; the hash codes are compared first.
 		/// </summary>
 		public override bool Equals(object o){
 			//lazy hashing of strings
-			return (o!=null && GetHashCode() == o.GetHashCode());
+			return (o is TLSCookie && GetHashCode() == o.GetHashCode() && ToString().Equals(o.ToString()));
 		}
 
-		private int hashCode;
+		protected int hashCode;
 		public override int GetHashCode(){
 			return hashCode;
 		}
@@ -145,8 +144,9 @@ namespace Data{
 			TLSCookie tcookie = new TLSCookie(domain,c.Path,name,
 				c.Value.Replace("%2c",","),c.TimeStamp,
 				c.Expires,c.Secure);
-			// SessionOnly set here comes after the hash was computed in the constructor.
+			// SessionOnly changes ToString, so the hash is taken again.
 			tcookie.SessionOnly = c.Discard;
+			tcookie.hashCode = tcookie.ToString().GetHashCode();
 			return tcookie;
 		}
 
@@ -201,10 +201,12 @@ namespace Data{
 			string domain;
 			if(c.Domain==null || c.Domain.Length == 0) domain = default_domain;
 			else domain = c.Domain.StartsWith(".")?c.Domain.Substring(1):c.Domain;
-			// Unlike the base version, the name and value are passed through without rewriting.
-			ClassifiedCookie ccookie = new ClassifiedCookie(domain,c.Path,c.Name,
-				c.Value,c.TimeStamp,c.Expires,c.Secure);
+			// As in the base version, the placeholder name becomes empty and "%2c" a comma.
+			string name = c.Name.Equals(CookieUtil.NO_NAME)?String.Empty:c.Name;
+			ClassifiedCookie ccookie = new ClassifiedCookie(domain,c.Path,name,
+				c.Value.Replace("%2c",","),c.TimeStamp,c.Expires,c.Secure);
 			ccookie.SessionOnly = c.Discard;
+			ccookie.hashCode = ccookie.ToString().GetHashCode();
 			return ccookie;
 		}
 	}

@@ -606,6 +606,7 @@ namespace Display
 		{
 			frmSettings c = new frmSettings(cleaner.Settings, cleaner.Title);
 			c.ShowDialog();
+			c.Dispose();
 
 			// The settings dialog edits cleaner.Settings directly, so the status icons are redrawn
 			// once it closes.
@@ -616,6 +617,7 @@ namespace Display
 		{
 			frmExclusions c = new frmExclusions(cleaner);
 			c.ShowDialog();
+			c.Dispose();
 		}
 
 		private void frmMain_Closed(object sender, System.EventArgs e)

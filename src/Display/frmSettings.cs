@@ -630,10 +630,10 @@ namespace Display {
 				// updated by then.
 				RegistryKey key = Registry.LocalMachine.OpenSubKey(STARTUP_KEY, true);
 				if (radioButtonWinManual.Checked)
-					key.SetValue(Application.ProductName, Application.ExecutablePath);
+					key.SetValue(Application.ProductName, "\"" + Application.ExecutablePath + "\"");
 				else
 					if (radioButtonWinAuto.Checked)
-						key.SetValue(Application.ProductName, Application.ExecutablePath + @" /auto");
+						key.SetValue(Application.ProductName, "\"" + Application.ExecutablePath + "\" /auto");
 					else if (radioButtonManual.Checked)
 						key.DeleteValue(Application.ProductName, false);
 			} catch {

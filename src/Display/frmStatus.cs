@@ -71,7 +71,9 @@ namespace Display
 			this.cleaner.DeleteComplete += new CleanEvents.DeleteCompleteEventHandler(deleteComplete);
 			this.cleaner.CleanEnd += new EventHandler(cleanEnd);
 			ElapsedTime.Elapsed += new System.Timers.ElapsedEventHandler(ElapsedTime_Elapsed);
-			// Ticks once per second. Each tick adds one second to the elapsed-time label.
+			// Ticks once per second, on this window's thread. Each tick adds one second to the
+			// elapsed-time label.
+			ElapsedTime.SynchronizingObject = this;
 			ElapsedTime.Interval = 1000;
 			ElapsedTime.Enabled = true;
 
@@ -288,6 +290,16 @@ namespace Display
 		/// </summary>
 		protected override void Dispose( bool disposing )
 		{
+			if( disposing )
+			{
+				ElapsedTime.Dispose();
+				this.cleaner.CleanStart -= new EventHandler(cleanStart);
+				this.cleaner.NewPhase -= new CleanEvents.CleanEventHandler(newPhase);
+				this.cleaner.AdvanceBlock -= new EventHandler(advanceBlock);
+				this.cleaner.WipeComplete -= new CleanEvents.WipeCompleteEventHandler(wipeComplete);
+				this.cleaner.DeleteComplete -= new CleanEvents.DeleteCompleteEventHandler(deleteComplete);
+				this.cleaner.CleanEnd -= new EventHandler(cleanEnd);
+			}
 			base.Dispose( disposing );
 		}
 

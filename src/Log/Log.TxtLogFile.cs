@@ -64,6 +64,10 @@ namespace Log {
             flushStream();
         }
         
+        public void close() {
+            closeStreamWriter(writer);
+        }
+        
         public void logElapsedTime() {
             DateTime t1 = DateTime.Now;
             TimeSpan t = TimeSpan.Zero;

@@ -189,5 +189,15 @@ namespace Cleaner.Tests {
 			Assert.Equal("ECOMMERCE+++", rate("www.example.com", "cart", "3 items", 1, true));
 			Assert.Equal("UNKNOWN", rate("www.example.com", "lang", "a1b2c3d4e5f6", 365, true));
 		}
+
+		[Fact]
+		public void aClassificationReadsBackFromItsText() {
+			foreach (Classification c in new Classification[] { new Classification(CookieType.AD, RatingLevel.CERTAIN),
+					new Classification(CookieType.UNKNOWN, RatingLevel.UNKNOWN) }) {
+				Classification read = Classification.parse(c.ToString());
+				Assert.Equal(c.getType(), read.getType());
+				Assert.Equal(c.getRating(), read.getRating());
+			}
+		}
 	}
 }

@@ -2,6 +2,8 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Reflection;
+using System.Runtime.InteropServices;
+using System.Threading;
 using System.Windows.Forms;
 using Util.FileClorox;
 using Xunit;
@@ -37,6 +39,12 @@ namespace Cleaner.Tests {
 		private static void shell(string command, string args) {
 			try { Process.Start(new ProcessStartInfo(command, args) { UseShellExecute = false }).WaitForExit(); } catch (Exception) { }
 		}
+
+		/// <summary>
+		/// The user whose rights this thread's file access uses (Linux; root may list any folder).
+		/// </summary>
+		[DllImport("libc")]
+		private static extern int setfsuid(int uid);
 
 		[Fact]
 		public void myDebrisDialogAddsFilesAndFolderRemovesSelectedAndMainWindowCountsThem() {
@@ -91,6 +99,56 @@ namespace Cleaner.Tests {
 			Assert.Equal(2, restarted.getFileDebrisCount(false));
 			Assert.Equal(4, restarted.getFileDebrisCount(true));
 			Assert.Equal(debris, restarted.Settings.fileDebris);
+		}
+
+		[Fact]
+		public void aFolderWithASubfolderThatCannotBeListedIsAddedWithThatSubfolderOffline() {
+			string folder = makeDebris(TestSupport.tempDir())[2];
+			string denied = Path.Combine(folder, "denied");
+			Directory.CreateDirectory(denied);
+			shell("chmod", "0 \"" + denied + "\"");
+			CYDebris.FileDebris debris = new CYDebris.FileDebris();
+			setfsuid(65534);
+			try {
+				debris.addFiles(folder);
+			} finally {
+				setfsuid(0);
+			}
+			CYDebris.FileDebrisType[] all = debris.getAllFiles();
+			Assert.Equal(1, debris.Total);
+			Assert.Equal(4, all.Length);
+			Assert.True(Array.Find(all, f => f.ToString() == denied).Offline);
+		}
+
+		[Fact]
+		public void noToTheMissingHelperBoxEndsTheCleanOnceAndKeepsMyDebris() {
+			TestSupport.reset();
+			string[] debris = makeDebris(TestSupport.tempDir());
+			CYCore.CleanManager cleaner = TestSupport.newCleaner();
+			cleaner.Settings.cleanIndexDat = true;
+			cleaner.FileDebris.addFiles(debris);
+			int ends = 0;
+			cleaner.CleanEnd += delegate { ends++; };
+			TestSupport.whenShown<Display.Forms.frmYesNoBox>(f => TestSupport.control<Button>(f, "buttonNo").PerformClick());
+			cleaner.clean(false, false);
+
+			Assert.Equal(1, ends);
+			Assert.True(File.Exists(debris[0]));
+		}
+
+		[Fact]
+		public void statusWindowCountsTheElapsedTimeOnItsOwnThread() {
+			TestSupport.reset();
+			Display.frmStatus status = new Display.frmStatus(TestSupport.newCleaner());
+			int thread = -1;
+			TestSupport.control<Label>(status, "labelElapsedTime").TextChanged += delegate { thread = Thread.CurrentThread.ManagedThreadId; };
+			status.Show();
+			for (int i = 0; i < 30 && thread == -1; i++) {
+				Application.DoEvents();
+				Thread.Sleep(100);
+			}
+			status.Close();
+			Assert.Equal(Thread.CurrentThread.ManagedThreadId, thread);
 		}
 
 		[Fact]

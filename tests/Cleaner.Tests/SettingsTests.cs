@@ -46,7 +46,7 @@ namespace Cleaner.Tests {
 			Assert.True(settings.startWithWindows);
 			RegistryKey run = Registry.LocalMachine.OpenSubKey(RUN_KEY);
 			Assert.Equal(new string[] { Data.Constants.TITLE }, run.GetValueNames());
-			Assert.Equal(Application.ExecutablePath, run.GetValue(Data.Constants.TITLE));
+			Assert.Equal("\"" + Application.ExecutablePath + "\"", run.GetValue(Data.Constants.TITLE));
 		}
 
 		[Fact]

@@ -29,7 +29,7 @@ namespace Cleaner.Tests {
 		}
 
 		[Fact]
-		public void autoCleansWithTheSavedSettingsPastTheNoticeAndTheListing() {
+		public void autoCleansWithTheSavedSettingsPastTheNoticeWithoutAsking() {
 			TestSupport.reset();
 			string file = Path.Combine(TestSupport.tempDir(), "debris.txt");
 			File.WriteAllText(file, "debris");
@@ -38,13 +38,14 @@ namespace Cleaner.Tests {
 			settings.displayProgressScreen = false;
 			string listed = null;
 			TestSupport.whenShown<Display.Forms.frmTrial>(f => f.Close());
+			// The wipe listing is not the automatic clean's: answered only so that showing it fails, not hangs.
 			TestSupport.whenShown<Display.frmDialogTextbox>(f => {
 				listed = TestSupport.control<TextBox>(f, "textBoxFiles").Text;
 				TestSupport.control<Button>(f, "buttonYes").PerformClick();
 			});
 			TestSupport.main(Data.Constants.AUTOCLEAN_SWITCH);
 
-			Assert.Equal(file + "\r\n", listed);
+			Assert.Null(listed);
 			Assert.False(File.Exists(file));
 		}
 
