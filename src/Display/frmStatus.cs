@@ -47,6 +47,7 @@ namespace Display
 
 		private int minutes = 0;
 		private int seconds = 0;
+		private string elapsed = "0:00";
 		private int error_count = 0;
 		System.Timers.Timer ElapsedTime = new System.Timers.Timer();
 
@@ -71,9 +72,8 @@ namespace Display
 			this.cleaner.DeleteComplete += new CleanEvents.DeleteCompleteEventHandler(deleteComplete);
 			this.cleaner.CleanEnd += new EventHandler(cleanEnd);
 			ElapsedTime.Elapsed += new System.Timers.ElapsedEventHandler(ElapsedTime_Elapsed);
-			// Ticks once per second, on this window's thread. Each tick adds one second to the
-			// elapsed-time label.
-			ElapsedTime.SynchronizingObject = this;
+			// Ticks once per second. Each tick adds one second to the elapsed time, which the
+			// label shows on this window's thread.
 			ElapsedTime.Interval = 1000;
 			ElapsedTime.Enabled = true;
 
@@ -268,16 +268,15 @@ namespace Display
 			// shown in dark red and raises the error count.
 			if(error != Data.ErrorList.NONE && error != Data.ErrorList.EXCLUDED)
 			{
-				// The first column stamps the elapsed time shown at the moment the message is
-				// added.
-				ListItem = new ListViewItem(new String[]{this.labelElapsedTime.Text, label, error.ToString() + ": " + desc});
+				// The first column stamps the elapsed time at the moment the message is added.
+				ListItem = new ListViewItem(new String[]{this.elapsed, label, error.ToString() + ": " + desc});
 				ListItem.ForeColor = Color.DarkRed;
 				this.labelError.ForeColor = Color.DarkRed;
 				this.labelError.Text = "Total Errors: " + Convert.ToString(++this.error_count);
 			}
 			else
 			{
-				ListItem = new ListViewItem(new String[]{this.labelElapsedTime.Text, label, desc});
+				ListItem = new ListViewItem(new String[]{this.elapsed, label, desc});
 				// The count is taken before the item is added, hence the +1. It counts every row
 				// in the list, error rows included.
 				this.labelTotal.Text = "Total Comments: " + (this.listViewStatus.Items.Count+1);
@@ -516,7 +515,9 @@ namespace Display
 				this.minutes++;
 			}
 			// Seconds are zero-padded to two digits, so 1 minute 5 seconds shows as "1:05".
-			this.labelElapsedTime.Text = this.seconds < 10 ? this.minutes + ":0" + this.seconds : this.minutes + ":" + this.seconds;
+			this.elapsed = this.seconds < 10 ? this.minutes + ":0" + this.seconds : this.minutes + ":" + this.seconds;
+			// The count goes on while a clean holds the window's thread; the label follows once it is free.
+			if(this.IsHandleCreated) this.BeginInvoke((MethodInvoker)delegate { this.labelElapsedTime.Text = this.elapsed; });
 		}
 
 		private void ElapsedTime_Elapsed(Object myObject, System.Timers.ElapsedEventArgs myEventArgs)

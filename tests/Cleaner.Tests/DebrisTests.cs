@@ -137,12 +137,16 @@ namespace Cleaner.Tests {
 		}
 
 		[Fact]
-		public void statusWindowCountsTheElapsedTimeOnItsOwnThread() {
+		public void statusWindowCountsTheElapsedTimeWhileItsThreadIsHeldAndShowsItOnThatThread() {
 			TestSupport.reset();
 			Display.frmStatus status = new Display.frmStatus(TestSupport.newCleaner());
 			int thread = -1;
 			TestSupport.control<Label>(status, "labelElapsedTime").TextChanged += delegate { thread = Thread.CurrentThread.ManagedThreadId; };
 			status.Show();
+			// A clean holds the window's thread, then adds a row.
+			Thread.Sleep(2500);
+			typeof(Display.frmStatus).GetMethod("displayMessage", ANY, null, new Type[] { typeof(string), typeof(string), typeof(Data.ErrorList) }, null).Invoke(status, new object[] { "End Time", "now", Data.ErrorList.NONE });
+			Assert.NotEqual("0:00", TestSupport.control<ListView>(status, "listViewStatus").Items[0].Text);
 			for (int i = 0; i < 30 && thread == -1; i++) {
 				Application.DoEvents();
 				Thread.Sleep(100);
