@@ -1,7 +1,10 @@
 using System;
+using System.Collections;
+using System.Collections.Specialized;
 using System.Diagnostics;
 using System.IO;
 using System.Reflection;
+using System.Runtime.Serialization;
 using System.Windows.Forms;
 using Data;
 using Microsoft.Win32;
@@ -9,6 +12,7 @@ using Xunit;
 
 namespace Cleaner.Tests {
 	public class InternetExplorerTests {
+		private const BindingFlags ANY = BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance;
 		private static readonly string cacheFile = Environment.GetEnvironmentVariable("WININET_CACHE_FILE")
 			?? Path.Combine(Environment.GetEnvironmentVariable("HOME"), ".wininet_cache");
 		private static readonly string indexDat = Path.Combine(Application.StartupPath, Constants.SCRIPT_CACHE_FILENAME);
@@ -57,6 +61,53 @@ namespace Cleaner.Tests {
 			Assert.Empty(ie.getCookies());
 			Assert.Empty(ie.clean(DebrisList.COOKIES, cleaner.CookieManager, 3, 100).DeleteResults.DeletedFiles);
 			Assert.Empty(ie.clean(DebrisList.CACHE, null).DeleteResults.DeletedFiles);
+			// So are the typed addresses once their key is gone.
+			Registry.CurrentUser.DeleteSubKeyTree(CYDebris.IE.IEAddressDebris.IE_ADDRESS_KEY);
+			Assert.Empty(ie.clean(DebrisList.ADDRESSES, null).DeleteResults.DeletedFiles);
+		}
+
+		[Fact]
+		public void cookieFilesDeleteOnlyTheCookiesTheyHoldAndTheirObserverCountsFiles() {
+			TestSupport.reset();
+			string dir = TestSupport.tempDir();
+			File.WriteAllText(Path.Combine(dir, "user@one.txt"), "a\n1\none.example/\n0\n0\n0\n0\n0\n*\nb\n2\none.example/\n0\n0\n0\n0\n0\n*\n");
+			WebBrowser.IE.IECookiesWithFileWriting files = new WebBrowser.IE.IECookiesWithFileWriting(dir, false);
+			ClassifiedCookie[] held = files.getCookies();
+			TLSCookie absent = new TLSCookie("two.example", "/", "c", "3", false);
+			Assert.False(files.delete(absent));
+			// A cookie no file holds does not stop the others in the batch.
+			Assert.Equal(new bool[] { false, true }, files.delete(new TLSCookie[] { absent, held[0] }));
+			Assert.Equal(new ClassifiedCookie[] { held[1] }, files.getCookies());
+
+			// A null pattern takes every file; a missing folder is described with no files.
+			Assert.Empty(new WindowsOS.FileObserver.DirectoryObserver(dir, null).update().getNew());
+			Assert.EndsWith("Number of files: 0", new WindowsOS.FileObserver.DirectoryObserver(Path.Combine(dir, "gone")).ToString());
+		}
+
+		[Fact]
+		public void cacheDeleteKeepsExcludedFilesAndTheFoldersHoldingThem() {
+			string root = TestSupport.tempDir(), folder = Path.Combine(root, "folder"), emptied = Path.Combine(root, "emptied");
+			Directory.CreateDirectory(folder);
+			Directory.CreateDirectory(emptied);
+			string[] kept = { Path.Combine(root, "index.dat"), Path.Combine(folder, "desktop.ini"), Path.Combine(folder, "unwiped.gif") };
+			string[] pages = { Path.Combine(folder, "page.htm"), Path.Combine(emptied, "other.htm") };
+			foreach (string file in new string[] { kept[0], kept[1], kept[2], pages[0], pages[1] })
+				File.WriteAllText(file, "cached");
+			// The cache as getCacheFiles lists it (index.dat and desktop.ini left out); this
+			// machine has no InternetCache folder for the constructor to read.
+			Type type = typeof(CYDebris.IE.IECacheDebris), entry = type.Assembly.GetType("CYDebris.IE.IECacheType");
+			object cache = FormatterServices.GetUninitializedObject(type);
+			type.GetField("Cache", ANY).SetValue(cache, new ArrayList { Activator.CreateInstance(entry, pages[0], null),
+				Activator.CreateInstance(entry, kept[2], null), Activator.CreateInstance(entry, pages[1], null) });
+			type.GetField("Directories", ANY).SetValue(cache, new StringCollection { folder, emptied, root });
+			// A file the wipe could not reach comes in as excluded.
+			CYCore.DeleteResults results = (CYCore.DeleteResults)type.GetMethod("delete", ANY, null, new Type[] { typeof(int), typeof(int), typeof(string[]) }, null)
+				.Invoke(cache, new object[] { 0, 3, new string[] { kept[2] } });
+
+			Assert.Equal(pages, results.DeletedFiles);
+			Assert.Equal(new string[] { kept[2] }, results.ExcludedFiles);
+			Assert.True(File.Exists(kept[0]) && File.Exists(kept[1]) && File.Exists(kept[2]));
+			Assert.False(File.Exists(pages[0]) || Directory.Exists(emptied));
 		}
 
 		[Fact]

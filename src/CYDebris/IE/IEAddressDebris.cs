@@ -20,8 +20,8 @@ namespace CYDebris.IE
 				{
 					Microsoft.Win32.RegistryKey rk = Microsoft.Win32.Registry.CurrentUser.OpenSubKey(IE_ADDRESS_KEY);
 					// A missing key makes rk null, so the NullReferenceException lands in the
-					// catch and the count reads as zero.
-					return rk.ValueCount;
+					// catch and the count reads as zero; an open key is closed after the count.
+					using (rk) return rk.ValueCount;
 				}
 				catch
 				{
@@ -32,10 +32,10 @@ namespace CYDebris.IE
 
 		public override CleanResults clean()
 		{	
-			// Opened writable because DeleteValue needs write access; unlike Total, a missing key
-			// throws here uncaught.
+			// Opened writable because DeleteValue needs write access; a missing key leaves no
+			// names to delete.
 			Microsoft.Win32.RegistryKey rk = Microsoft.Win32.Registry.CurrentUser.OpenSubKey(IE_ADDRESS_KEY, true);
-			String[] names = rk.GetValueNames();
+			String[] names = rk != null ? rk.GetValueNames() : new String[0];
 			Data.DeleteAction[] Action = new Data.DeleteAction[names.Length];
 			for (int i = 0; i < names.Length; i++)
 			{
@@ -49,6 +49,7 @@ namespace CYDebris.IE
 					Action[i] = Data.DeleteAction.NOT_DELETED;
 				}
 			}
+			if (rk != null) rk.Close();
 			// Names and Action share indexes, so each entry's outcome lines up with its value
 			// name.
 			DeleteResults deleteresults = new DeleteResults(names, Action);

@@ -140,10 +140,11 @@ namespace CYDebris.IE
 						}
 					}
 				}
-				// The flag is reset here so the next entry starts out not excluded; excluded slots
-				// keep Action's default value.
+				// The flag is reset here so the next entry starts out not excluded; an excluded
+				// entry is kept and reported as excluded.
 				if (isExcluded) {
 					isExcluded = false;
+					Action[j] = Data.DeleteAction.EXCLUDED;
 				}
 				else if (entry.URL != null)
 				{
@@ -165,12 +166,12 @@ namespace CYDebris.IE
 				j++;
 			}
 
-			//must delete directories after
+			//must delete directories after; only emptied ones go, so the excluded files stay
 			for (int i = 0; i < Directories.Count; i++) 
 			{
 				try 
 				{
-					Directory.Delete(Directories[i], true);
+					Directory.Delete(Directories[i], false);
 				}
 				catch {}
 			}

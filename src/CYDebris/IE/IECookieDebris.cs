@@ -69,6 +69,7 @@ namespace CYDebris.IE
 		{
 			// Forces a re-read so the exclusion check sees the cookies that are on disk now.
 			Data.ClassifiedCookie[] cookies = ieCookies.getCookies(true);
+			wipe_results = null;
 			if (wipe_times > 0) 
 			{
 				FileClorox fclorox = new FileClorox();
@@ -116,8 +117,7 @@ namespace CYDebris.IE
 				ieCookies.SecureWipe = false;
 			}
 
-			// wipe_results is a field, so a run without wiping can return the results of an
-			// earlier one.
+			// wipe_results is cleared at the start, so a run without wiping returns none.
 			return new CleanResults(wipe_results, new DeleteResults(cookieNames, cookieAction));
 		}
 

@@ -25,6 +25,7 @@ namespace CYDebris.IE
 				{
 					history_prefix = rk.GetValue(HISTORY_NAME).ToString();
 				}
+				rk.Close();
 			}
 			catch {}
 			this.History = new TempInetFiles(history_prefix);

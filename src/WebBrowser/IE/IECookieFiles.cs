@@ -33,49 +33,55 @@ namespace WebBrowser.IE
 			ArrayList cookieArrList;
 			StreamReader cookieReader = new StreamReader(filepath);
 			cookieArrList = new ArrayList();
-			while (cookieReader != null && cookieReader.Peek()>-1) 
+			try 
 			{
-				string[] cookieContent = new String[9];
-				for (int index = 0; index < 9;index++) 
+				while (cookieReader != null && cookieReader.Peek()>-1) 
 				{
-					// A short final record is padded with empty lines, so it fails the separator
-					// test and is skipped.
-					cookieContent[index] = (cookieReader.Peek() > -1) ? cookieReader.ReadLine() : "";
-				}
+					string[] cookieContent = new String[9];
+					for (int index = 0; index < 9;index++) 
+					{
+						// A short final record is padded with empty lines, so it fails the separator
+						// test and is skipped.
+						cookieContent[index] = (cookieReader.Peek() > -1) ? cookieReader.ReadLine() : "";
+					}
 				
-				if (cookieContent[8].Equals(SEPARATOR_LINE)) 
-				{
-					int pathindex = cookieContent[2].IndexOf('/');
-					String cookieName = cookieContent[0];
-					String cookieValue = cookieContent[1];
-					String cookieDomain = ((pathindex>0)? cookieContent[2].Substring(0, pathindex) : cookieContent[2]);
-					// The third line holds domain and path together: "example.com/a/" gives domain
-					// "example.com" and path "/a/"; with no slash the path is "/".
-					String cookiePath = ((pathindex>0)? cookieContent[2].Substring(pathindex) : "/");
-					// A line that is not a number throws FormatException, which ends the whole
-					// read and leaves the reader open.
-					int cookieSecureValue = Convert.ToInt32(cookieContent[3]);
+					if (cookieContent[8].Equals(SEPARATOR_LINE)) 
+					{
+						int pathindex = cookieContent[2].IndexOf('/');
+						String cookieName = cookieContent[0];
+						String cookieValue = cookieContent[1];
+						String cookieDomain = ((pathindex>0)? cookieContent[2].Substring(0, pathindex) : cookieContent[2]);
+						// The third line holds domain and path together: "example.com/a/" gives domain
+						// "example.com" and path "/a/"; with no slash the path is "/".
+						String cookiePath = ((pathindex>0)? cookieContent[2].Substring(pathindex) : "/");
+						// A line that is not a number throws FormatException, which ends the whole
+						// read; the reader is still closed.
+						int cookieSecureValue = Convert.ToInt32(cookieContent[3]);
 
-					//Cookies time are in 2 sets of 4 bytes (64 bits)
-					uint expires_LowDateTime = Convert.ToUInt32(cookieContent[4]);
-					uint expires_HighDateTime = Convert.ToUInt32(cookieContent[5]);
-					uint create_LowDateTime = Convert.ToUInt32(cookieContent[6]);
-					uint create_HighDateTime = Convert.ToUInt32(cookieContent[7]);
-					// Each date is a FILETIME split into low and high 32-bit words.
-					DateTime cookieExpDate = DateUtil.convertFiletime(expires_LowDateTime, expires_HighDateTime);
-					DateTime cookieCreationDate = DateUtil.convertFiletime(create_LowDateTime, create_HighDateTime);
-					cookieArrList.Add(new IECookie(cookieDomain,
-												 cookiePath,
-												 cookieName,
-												 cookieValue,
-												 cookieCreationDate,
-												 cookieExpDate,
-												 cookieSecureValue));
+						//Cookies time are in 2 sets of 4 bytes (64 bits)
+						uint expires_LowDateTime = Convert.ToUInt32(cookieContent[4]);
+						uint expires_HighDateTime = Convert.ToUInt32(cookieContent[5]);
+						uint create_LowDateTime = Convert.ToUInt32(cookieContent[6]);
+						uint create_HighDateTime = Convert.ToUInt32(cookieContent[7]);
+						// Each date is a FILETIME split into low and high 32-bit words.
+						DateTime cookieExpDate = DateUtil.convertFiletime(expires_LowDateTime, expires_HighDateTime);
+						DateTime cookieCreationDate = DateUtil.convertFiletime(create_LowDateTime, create_HighDateTime);
+						cookieArrList.Add(new IECookie(cookieDomain,
+													 cookiePath,
+													 cookieName,
+													 cookieValue,
+													 cookieCreationDate,
+													 cookieExpDate,
+													 cookieSecureValue));
+					}
 				}
 			}
-			if (cookieReader != null) 
+			finally 
 			{
-				cookieReader.Close();
+				if (cookieReader != null) 
+				{
+					cookieReader.Close();
+				}
 			}
 			cookies = new IECookie[cookieArrList.Count];
 			cookieArrList.CopyTo(cookies);

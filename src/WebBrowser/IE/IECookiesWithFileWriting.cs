@@ -95,6 +95,7 @@ namespace WebBrowser.IE
 			{
 				RegistryKey rk = Registry.CurrentUser.OpenSubKey(PATTERN_PATH, true);
 				String cache_prefix = rk != null? (String) rk.GetValue("CachePrefix"): null;
+				if (rk != null) rk.Close();
 				CACHE_PATTERN = cache_prefix!=null? cache_prefix:"cookie:";
 			}
 
@@ -330,9 +331,9 @@ namespace WebBrowser.IE
 			if (cookie != null) 
 			{
 				String cookie_file = this.getCookieFile(cookie);
-				// A cookie found in no file gives a null key, and SortedList throws
-				// ArgumentNullException on a null key.
-				ArrayList cookies_in_file = (ArrayList) cookies_per_file[cookie_file];
+				// A cookie found in no file gives a null key, which SortedList does not take, so
+				// there is nothing to delete.
+				ArrayList cookies_in_file = cookie_file != null ? (ArrayList) cookies_per_file[cookie_file] : null;
 				if (cookies_in_file != null && cookies_in_file.Contains(cookie)) 
 				{
 					cookies_in_file.Remove(cookie);
@@ -370,7 +371,7 @@ namespace WebBrowser.IE
 				for (int i = 0; i < cookies.Length; i++) 
 				{
 					String cookie_file = this.getCookieFile(cookies[i]);
-					ArrayList cookies_in_file = (ArrayList) cookies_per_file[cookie_file];
+					ArrayList cookies_in_file = cookie_file != null ? (ArrayList) cookies_per_file[cookie_file] : null;
 					if (cookies_in_file != null && cookies_in_file.Contains(cookies[i])) 
 					{
 						cookies_in_file.Remove(cookies[i]);

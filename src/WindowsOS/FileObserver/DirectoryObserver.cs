@@ -46,7 +46,7 @@ public class DirectoryObserver
 		//--------------------------------
 		// Acquire files in the directory
 		this.current		=   Directory.Exists(this.directory_path) ? 
-		                             Directory.GetFiles(this.directory_path, pattern) : null; 
+		                             Directory.GetFiles(this.directory_path, this.pattern) : null; 
 
 		//-------------------------
 		// We are current as of now=)
@@ -224,9 +224,8 @@ public class DirectoryObserver
 			buffer.Append("   Last Updated: ");
 			buffer.Append(last_updated);
 			buffer.Append("   Number of files: ");
-			// current is null when the directory did not exist at the last scan, and this line
-			// then throws.
-			buffer.Append(current.Length);
+			// current is null when the directory did not exist at the last scan: no files.
+			buffer.Append(current == null ? 0 : current.Length);
 			return buffer.ToString();
        }
 }
