@@ -148,7 +148,7 @@ namespace CYCore {
         }
 
         public string Title {
-            get { return "CyberClean"; }
+            get { return Data.Constants.TITLE; }
         }
 
         public string AppPath {
@@ -487,7 +487,7 @@ namespace CYCore {
 			// configured; otherwise files are only deleted.
 			if (Settings.disableSecureClean == false && Settings.numOfWipes > 0) {
 				// 25 matches the debris block size used for progress advances.
-				cleanResult = fileDebris.clean(Settings.numOfWipes, 25);
+				cleanResult = fileDebris.clean(Settings.numOfWipes, Data.Constants.MYDEBRIS_BLOCK_SIZE);
 				onWipeComplete(new WipeInfo(Data.BrowserList.NONE, debris, cleanResult.WipeResults, Settings.numOfWipes));
 			} else {
 				cleanResult = fileDebris.clean();
@@ -582,9 +582,9 @@ namespace CYCore {
                 // other phases pass null.
                 if (debris == Data.DebrisList.COOKIES) {
                     // 100 matches the browser block size used for progress advances.
-                    cleanResult = browsers[browser.GetHashCode()].clean(debris, CookieManager, Settings.numOfWipes, 100);
+                    cleanResult = browsers[browser.GetHashCode()].clean(debris, CookieManager, Settings.numOfWipes, Data.Constants.BLOCK_SIZE);
                 } else {
-                    cleanResult = browsers[browser.GetHashCode()].clean(debris, null, Settings.numOfWipes, 100);
+                    cleanResult = browsers[browser.GetHashCode()].clean(debris, null, Settings.numOfWipes, Data.Constants.BLOCK_SIZE);
                 }
                 interfaceEvent = new WipeInfo(browser, debris, cleanResult.WipeResults, Settings.numOfWipes);
                 onWipeComplete(interfaceEvent);
@@ -608,7 +608,7 @@ namespace CYCore {
             bool cont = true;
 
             // Script.exe not found
-            if (File.Exists(Application.StartupPath + @"\cyscript.exe") == false) {
+            if (File.Exists(Application.StartupPath + Data.Constants.SCRIPT_FILENAME) == false) {
                 StringBuilder reasoning = new StringBuilder(1024);
                 reasoning.Append("CYSCRIPT.EXE -- a CyberClean file -- is missing from CyberClean's directory/folder.  ");
                 reasoning.Append("CyberClean requires this file in order to properly clear out Internet Explorer's INDEX.DAT files.  ");
@@ -640,7 +640,7 @@ namespace CYCore {
                 // Opening this key for writing under the local machine hive needs administrative
                 // rights.
                 RegistryKey RunOnce = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\Microsoft\Windows\CurrentVersion\RunOnce", true);
-                RunOnce.SetValue("CYScript", Application.StartupPath + @"\cyscript.exe");
+                RunOnce.SetValue("CYScript", Application.StartupPath + Data.Constants.SCRIPT_FILENAME);
                 RunOnce.Close();
             }
             return cont;

@@ -33,9 +33,8 @@ namespace Data{
 			// Length counts from the first '+' to the end, so "AD+++" gives 3; values above 4 are
 			// capped at 4.
 			int len = s.Length-loc;
-			Type ratingT = Type.GetType("Data.RatingLevel");
 			string t = s.Substring(0,loc);
-			RatingLevel r = (RatingLevel)Enum.ToObject(ratingT,Math.Min(len,4));
+			RatingLevel r = (RatingLevel)Math.Min(len,(int)RatingLevel.CERTAIN);
 			CookieType c = CookieType.UNKNOWN;
 			//can't switch on strings, so we gotta do this:
 			if(t.Equals(CookieType.AD.ToString())){

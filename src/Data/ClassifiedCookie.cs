@@ -111,7 +111,7 @@ namespace Data{
 			if(!SessionOnly){ 
 				s.Append("; expires="); 
 				// Expiry is written in UTC with a fixed day-month-year layout.
-				s.Append(exp_date.ToUniversalTime().ToString("dddd, dd-MM-yyyy HH:mm:ss G'M'T"));
+				s.Append(exp_date.ToUniversalTime().ToString(Constants.COOKIE_DATE_FORMAT));
 			}
 			if(path.Length>0){
 				s.Append("; path=");
@@ -138,8 +138,8 @@ namespace Data{
 			// A leading dot on the domain is dropped, e.g. ".example.com" becomes "example.com".
 			if(c.Domain==null || c.Domain.Length == 0) domain = default_domain;
 			else domain = c.Domain.StartsWith(".")?c.Domain.Substring(1):c.Domain;
-			//a cookie named "yep_this_is_a_hack__delete_me" gets an empty name
-			string name = c.Name.Equals("yep_this_is_a_hack__delete_me")?String.Empty:c.Name;
+			//a cookie named CookieUtil.NO_NAME, the placeholder for no name, gets an empty name
+			string name = c.Name.Equals(CookieUtil.NO_NAME)?String.Empty:c.Name;
 			// "%2c" in the value is turned back into a comma.
 			TLSCookie tcookie = new TLSCookie(domain,c.Path,name,
 				c.Value.Replace("%2c",","),c.TimeStamp,
@@ -162,12 +162,12 @@ namespace Data{
 			RatingLevel ad = CookieRatings.adRating(cookie);
 			if(ad> prev_rating){ prev_rating = ad; type = CookieType.AD; }
 			//sitetracking
-			if((int)prev_rating < 4){
+			if(prev_rating < RatingLevel.CERTAIN){
 				RatingLevel site = CookieRatings.siteTrackingRating(cookie);
 				if(site > prev_rating){ prev_rating = site; type = CookieType.SITETRACKING; }
 			}
 			//ecommerce
-			if((int)prev_rating < 4){
+			if(prev_rating < RatingLevel.CERTAIN){
 				RatingLevel e = CookieRatings.ecommerceRating(cookie);
 				if(e > prev_rating){ prev_rating = e; type = CookieType.ECOMMERCE; }
 			}

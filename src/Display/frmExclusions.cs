@@ -433,13 +433,13 @@ namespace Display
 			ListViewItem item = theView.Items[e.Index];
 			item.BackColor = e.NewValue == CheckState.Checked ? CHECKED_COLOR : Color.White;
 			if (e.NewValue == CheckState.Checked) {
-				CookieAddress address = new CookieAddress(new HostName(item.SubItems[0].Text), 
-					item.SubItems[2].Text);
+				CookieAddress address = new CookieAddress(new HostName(item.SubItems[(int)Columns.DOMAIN_INDEX].Text), 
+					item.SubItems[(int)Columns.NAME_INDEX].Text);
 				this.cleaner.CookieManager.addAccept(address);
 				this.excluded_count++;
 			} else {
-				CookieAddress address = new CookieAddress(new HostName(item.SubItems[0].Text),
-					item.SubItems[2].Text);
+				CookieAddress address = new CookieAddress(new HostName(item.SubItems[(int)Columns.DOMAIN_INDEX].Text),
+					item.SubItems[(int)Columns.NAME_INDEX].Text);
 				this.cleaner.CookieManager.addReject(address);
 				this.excluded_count--;
 			}

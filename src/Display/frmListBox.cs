@@ -362,7 +362,7 @@ namespace Display
 		private void buttonHelp_Click(object sender, System.EventArgs e)
 		{
 			// The help file is looked up in the application's startup folder.
-			Help.ShowHelp(this, Application.StartupPath + "\\cybrhelp.chm", HELP_TOPIC);
+			Help.ShowHelp(this, Application.StartupPath + Data.Constants.HELP_FILENAME, HELP_TOPIC);
 		}
 	}
 }

@@ -46,7 +46,7 @@ namespace Display
 		private System.Windows.Forms.CheckBox checkBoxMyDebrisAll;
 		private System.Windows.Forms.ContextMenu contextMenuHelp;
 
-		private static string HELPFILE = Application.StartupPath + "\\cybrhelp.chm";
+		private static string HELPFILE = Application.StartupPath + Data.Constants.HELP_FILENAME;
 
 		private CleanManager cleaner;
 

@@ -78,7 +78,7 @@ namespace Display {
 			// The designer leaves Maximum at the TrackBar default, so it must be raised to 40
 			// before Value is assigned. A stored wipe count outside 1 to 40 makes the Value
 			// assignment throw.
-			trackBarSecureClean.Maximum = 40;
+			trackBarSecureClean.Maximum = Data.Constants.MAX_PASSES;
 			trackBarSecureClean.Value = settings.numOfWipes;
 			labelWipes.Text = "Number of Wipes: " + trackBarSecureClean.Value;
 			setGuidelinesLabel();
@@ -633,7 +633,7 @@ namespace Display {
 					key.SetValue(Application.ProductName, "\"" + Application.ExecutablePath + "\"");
 				else
 					if (radioButtonWinAuto.Checked)
-						key.SetValue(Application.ProductName, "\"" + Application.ExecutablePath + "\" /auto");
+						key.SetValue(Application.ProductName, "\"" + Application.ExecutablePath + "\" " + Data.Constants.AUTOCLEAN_SWITCH);
 					else if (radioButtonManual.Checked)
 						key.DeleteValue(Application.ProductName, false);
 			} catch {
@@ -652,19 +652,19 @@ namespace Display {
 
 			// Band order matters, because the checks run from the top down: 1-2 does not meet, 3-9
 			// personal, 10-17 commercial, 18-25 military, exactly 26 maximum, 27-40 excessive.
-			if (trackBarSecureClean.Value > 26)	{
+			if (trackBarSecureClean.Value > Data.Constants.GUIDE_MAX_SECURITY)	{
 				labelGuidelines.Text = "Excessive wipes means high processing time.";
 				labelGuidelines.ForeColor = System.Drawing.Color.DarkRed;
-			} else if (trackBarSecureClean.Value == 26)	{
+			} else if (trackBarSecureClean.Value == Data.Constants.GUIDE_MAX_SECURITY)	{
 				labelGuidelines.Text = "Satisifes guidelines for maximum security.";
 				labelGuidelines.ForeColor = System.Drawing.Color.Black;
-			} else if (trackBarSecureClean.Value >= 18)	{
+			} else if (trackBarSecureClean.Value >= Data.Constants.GUIDE_MILITARY)	{
 				labelGuidelines.Text = "Satisfies guidelines for military use.";
 				labelGuidelines.ForeColor = System.Drawing.Color.Black;
-			} else if (trackBarSecureClean.Value >= 10)	{
+			} else if (trackBarSecureClean.Value >= Data.Constants.GUIDE_COMMERCIAL)	{
 				labelGuidelines.Text = "Satisfies guidelines for commercial use.";
 				labelGuidelines.ForeColor = System.Drawing.Color.Black;
-			} else if (trackBarSecureClean.Value >= 3) {
+			} else if (trackBarSecureClean.Value >= Data.Constants.GUIDE_PERSONAL) {
 				labelGuidelines.Text = "Satisfies guidelines for personal use.";
 				labelGuidelines.ForeColor = System.Drawing.Color.Black;
 			} else {
@@ -838,7 +838,7 @@ namespace Display {
 
 		private void buttonHelp_Click(object sender, System.EventArgs e) {
 			// The help file is expected in the executable's folder.
-			Help.ShowHelp(this, Application.StartupPath + @"\cybrhelp.chm", "settings.htm");
+			Help.ShowHelp(this, Application.StartupPath + Data.Constants.HELP_FILENAME, "settings.htm");
 		}
 	}
 }

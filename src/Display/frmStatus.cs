@@ -78,7 +78,7 @@ namespace Display
 			ElapsedTime.Enabled = true;
 
 			this.labelElapsedTime.Text = "0:00";
-			this.progressBar1.Step = 100;
+			this.progressBar1.Step = Data.Constants.BLOCK_SIZE;
 			this.Cursor = Cursors.WaitCursor;
 			
 		}
@@ -125,7 +125,7 @@ namespace Display
 			switch(c.Debris)
 			{
 				case Data.DebrisList.CACHE:
-					this.progressBar1.Step = 100;
+					this.progressBar1.Step = Data.Constants.BLOCK_SIZE;
 					// Each debris kind sizes the bar from the cleaner's own count for that
 					// browser, so the bar fills per phase rather than across the whole clean.
 					this.progressBar1.Maximum = this.cleaner.getCacheCount(c.Browser);
@@ -136,17 +136,17 @@ namespace Display
 					statusLabel.Append("addresses...");
 					break;
 				case Data.DebrisList.HISTORY:
-					this.progressBar1.Step = 100;
+					this.progressBar1.Step = Data.Constants.BLOCK_SIZE;
 					this.progressBar1.Maximum = this.cleaner.getHistoryCount(c.Browser);
 					statusLabel.Append("history...");
 					break;
 				case Data.DebrisList.COOKIES:
-					this.progressBar1.Step = 100;
+					this.progressBar1.Step = Data.Constants.BLOCK_SIZE;
 					this.progressBar1.Maximum = this.cleaner.getCookieCount(c.Browser);
 					statusLabel.Append("cookies...");
 					break;
 				case Data.DebrisList.INDEX_DAT:
-					this.progressBar1.Step = 100;
+					this.progressBar1.Step = Data.Constants.BLOCK_SIZE;
 					this.progressBar1.Maximum = this.cleaner.getIndexDatCount();
 					statusLabel.Append("INDEX.DAT files...");
 					break;
@@ -155,7 +155,7 @@ namespace Display
 					this.buttonOK.Text = "Skip Wipe";
 					// File debris advances 25 per block, not 100, against a maximum taken from the
 					// file count.
-					this.progressBar1.Step = 25;
+					this.progressBar1.Step = Data.Constants.MYDEBRIS_BLOCK_SIZE;
 	
 					this.progressBar1.Maximum = this.cleaner.getFileDebrisCount(true);
 	
@@ -237,10 +237,10 @@ namespace Display
 				// example, "...\Content.IE5\AB\x.html" becomes "\AB\x.html". Paths without that
 				// marker pass through unchanged, and the result has the same length and order as
 				// the input.
-				start = paths[j].IndexOf("Content.IE5");
+				start = paths[j].IndexOf(Data.Constants.IE_DIRECTORY);
 				if(start > -1)
 				{
-					tempVal[j] = paths[j].Substring(start+"Content.IE5".Length);
+					tempVal[j] = paths[j].Substring(start+Data.Constants.IE_DIRECTORY.Length);
 				}
 				else
 				{

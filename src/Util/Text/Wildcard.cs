@@ -44,7 +44,7 @@ namespace Util.Text {
 		/// PUNCTUATION is 7. The last entry sits at CHAR_ARRAY's position but is never selected,
 		/// because that option is rejected by the constructor that reads this table.
 		/// </summary>
-		protected static string[] fillIns = new string[] {".", "A-Za-z0-9", "A-Za-z", "A-Z", "a-z", "0-9", " \n\f\r\t\v", "!\"#$%&'*,-./:;<=>@\\^_`{}~\\?\\+\\(\\)\\|\\[\\]", ""};
+		protected static string[] fillIns = new string[] {".", "A-Za-z0-9", "A-Za-z", "A-Z", "a-z", "0-9", " \n\f\r\t\v", punctuations, ""};
 		
 		public System.Text.RegularExpressions.Regex expression;
 		protected const string backslashed = "\\?\\+\\(\\)\\|\\[\\]";

@@ -42,7 +42,7 @@ public class DirectoryObserver
 		this.directory_path	= directory_path;
 		//---------------
 		// Default pattern
-		this.pattern		= pattern == null ? "*" : pattern;
+		this.pattern		= pattern == null ? DEFAULT_PATTERN : pattern;
 		//--------------------------------
 		// Acquire files in the directory
 		this.current		=   Directory.Exists(this.directory_path) ? 
