@@ -3,7 +3,6 @@ using System.Collections;
 using System.IO;
 using System.Drawing;
 using System.Resources;
-using System.Runtime.CompilerServices;
 using System.Security.Cryptography;
 using System.Reflection;
 using System.Text;
@@ -170,15 +169,15 @@ namespace CYCore {
         /// <summary>
 		/// Command line constructor; wipes the files given.
 		/// </summary>
-		/// <param name="command_line">Files to wipe, separated by the command line divider</param>
-        public CleanManager(string command_line) {
+		/// <param name="files">Files to wipe, separated by the command line divider</param>
+        public CleanManager(string files) {
             this.command_line = true;
             settings = new Settings(new Config.RegistryConfiguration());
 
             // The constructor argument holds files joined by the divider, such as "a.txt|b.txt".
             userManager = new User(this, settings.userName, settings.orderNumber, settings.licenseNumber);
 
-            fileDebris = new CYDebris.FileDebris(Util.StringUtil.splitString(command_line, Data.Constants.COMMAND_LINE_DIVIDE));
+            fileDebris = new CYDebris.FileDebris(Util.StringUtil.splitString(files, Data.Constants.COMMAND_LINE_DIVIDE));
 
             // The wipe runs inside the constructor; the browsers and cookie lists are never
             // created on this path.
@@ -244,13 +243,11 @@ namespace CYCore {
             if (args.Length > 0) {
                 switch (args[0].ToLower()) {
                     case "/load": {
-                            CYShell.COMManager co = new CYShell.COMManager();
-                            co.registerProgram();
+                            new CYShell.COMManager().registerProgram();
                             return;
                         }
                     case "/unload": {
-                            CYShell.COMManager co = new CYShell.COMManager();
-                            co.unRegisterProgram();
+                            new CYShell.COMManager().unRegisterProgram();
                             return;
                         }
                     case Data.Constants.AUTOCLEAN_SWITCH: {
@@ -364,13 +361,13 @@ namespace CYCore {
 		/// <param name="type">Browser Location</param>
 		/// <returns>List of CYClassified Cookies</returns>
 		private Data.CYClassifiedCookie[] fromClassifiedToCyClassified(Data.ClassifiedCookie[] cookies, Data.BrowserList type) {
-			bool b;
+			bool excluded;
 			Data.CYClassifiedCookie[] list = new Data.CYClassifiedCookie[cookies.Length];
 
 			for (int i = 0; i < cookies.Length; i++) {
 				// A cookie is marked excluded only when its address is characterized as ACCEPT,
 				// that is, it appears on the always-keep list.
-				b = cookieManager.characterize(cookies[i].Address) == Data.CookieAction.ACCEPT;
+				excluded = cookieManager.characterize(cookies[i].Address) == Data.CookieAction.ACCEPT;
 
 				list[i] = new Data.CYClassifiedCookie(
 					cookies[i].Domain,
@@ -380,7 +377,7 @@ namespace CYCore {
 					cookies[i].CreationDate,
 					cookies[i].ExpDate,
 					cookies[i].Secure,
-					b,
+					excluded,
 					type);
 			}
 			return list;
@@ -573,7 +570,6 @@ namespace CYCore {
         /// </summary>
         private void browserClean(Data.DebrisList debris, Data.BrowserList browser) {
             CleanResults cleanResult;
-            WipeInfo interfaceEvent;
 
             // The same pass count check as file debris decides between wipe-then-delete and delete
             // only.
@@ -586,8 +582,7 @@ namespace CYCore {
                 } else {
                     cleanResult = browsers[browser.GetHashCode()].clean(debris, null, Settings.numOfWipes, Data.Constants.BLOCK_SIZE);
                 }
-                interfaceEvent = new WipeInfo(browser, debris, cleanResult.WipeResults, Settings.numOfWipes);
-                onWipeComplete(interfaceEvent);
+                onWipeComplete(new WipeInfo(browser, debris, cleanResult.WipeResults, Settings.numOfWipes));
             } else {
                 if (debris == Data.DebrisList.COOKIES) {
                     cleanResult = browsers[browser.GetHashCode()].clean(debris, CookieManager);
@@ -596,8 +591,7 @@ namespace CYCore {
                 }
             }
 
-            DeleteInfo interfaceEvent2 = new DeleteInfo(browser, debris, cleanResult.DeleteResults);
-            onDeleteComplete(interfaceEvent2);
+            onDeleteComplete(new DeleteInfo(browser, debris, cleanResult.DeleteResults));
         }
 
         /// <summary>
@@ -685,7 +679,7 @@ namespace CYCore {
 			
 			// The index file phase runs before the script check below, so it is not affected by
 			// the user declining to continue there.
-			if ((getIndexDatCount() > 0)) {
+			if (getIndexDatCount() > 0) {
 				onNewPhase(new CleanInfo(Data.BrowserList.IE, Data.DebrisList.INDEX_DAT));
 				browserClean(Data.DebrisList.INDEX_DAT, Data.BrowserList.IE);
 			}

@@ -1,5 +1,4 @@
 using System;
-using System.Runtime.CompilerServices;
 using Util;
 using Util.FileClorox;
 using CYCore;
@@ -92,8 +91,8 @@ namespace CYDebris
 				// If it's the last block, and there's a remainder, we need to cover the remaining files 
 				local_block_size = ((curBlock == details.BlocksNeeded - 1) &&	// if this is the last block...
 					(details.Remainder > 0))?									// ... and there is a remainder...
-					local_block_size = details.Remainder:						// then the block size is the remainder, 
-					local_block_size = block_size;								// else the block size is the set block size
+					details.Remainder:											// then the block size is the remainder, 
+					block_size;													// else the block size is the set block size
 
 				// Actually do the bleaching...
 				overall_files_bleaches.add(
@@ -114,11 +113,11 @@ namespace CYDebris
 		/// <param name="block_size">the maximum number of files at a time</param>
 		private BlockDetails convertToBlockSize(ref string[] files, int block_size)
 		{
-			double dFileSize = files.Length;
+			double dFileCount = files.Length;
 			double dBlockSize = block_size;
 			// Ceiling makes a partial block count as a whole one: 10 files in blocks of 4 is 2.5,
 			// rounded up to 3. A block_size of zero makes the modulo below throw.
-			int nBlocksNeeded = (int)Math.Ceiling(dFileSize/dBlockSize);
+			int nBlocksNeeded = (int)Math.Ceiling(dFileCount/dBlockSize);
 			// Remainder is zero when the files divide evenly, in which case the last block uses
 			// the full block_size.
 			int nRemainder = files.Length % block_size;

@@ -184,12 +184,11 @@ namespace CYDebris
 		/// <returns>An array of file types that are found benath the starting node's path</returns>
 		public FileDebrisType[] getChildren(String path)
 		{
-			FileDebrisType[] all, single = new FileDebrisType[1];
+			FileDebrisType[] single = new FileDebrisType[1];
 			single[0] = new FileDebrisType(path);
 			// A fresh node is built, so the disk is scanned again rather than the set's own cached
 			// children being used.
-			all = FileDebris.getAllFiles(single);
-			return all;
+			return FileDebris.getAllFiles(single);
 		}
 
 		/// <summary>
@@ -280,8 +279,7 @@ namespace CYDebris
         /// <returns>The results of the file system item deletion in an object</returns>
 		private DeleteResults delete()
 		{
-			FileDebrisType[] all = this.getAllFiles();
-			return delete(all);
+			return delete(this.getAllFiles());
 		}
 
         /// <summary>

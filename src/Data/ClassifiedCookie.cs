@@ -127,8 +127,7 @@ namespace Data{
 
 		public static TLSCookie parseCookie(string s, string default_domain){
 			Cookie c = CookieUtil.parseCookie(s);
-			TLSCookie ccookie = fromDotNetCookie(c,default_domain);
-			return ccookie;
+			return fromDotNetCookie(c,default_domain);
 		}
 
 		public static TLSCookie fromDotNetCookie(Cookie c, string default_domain){
@@ -191,8 +190,7 @@ namespace Data{
 		
 		public static new ClassifiedCookie parseCookie(string s, string default_domain){
 			Cookie c = CookieUtil.parseCookie(s);
-			ClassifiedCookie ccookie = fromDotNetCookie(c,default_domain);
-			return ccookie;
+			return fromDotNetCookie(c,default_domain);
 		}
 
 		public static new ClassifiedCookie fromDotNetCookie(Cookie c, string default_domain){

@@ -421,7 +421,7 @@ namespace Display
 			this.buttonOK.Size = new System.Drawing.Size(96, 23);
 			this.buttonOK.TabIndex = 3;
 			this.buttonOK.Text = "OK";
-			this.buttonOK.Click += new System.EventHandler(this.buttonCancel_Click);
+			this.buttonOK.Click += new System.EventHandler(this.buttonOK_Click);
 			// 
 			// progressBar1
 			// 
@@ -525,7 +525,7 @@ namespace Display
 			this.updateTime();
 		}
 
-		private void buttonCancel_Click(object sender, EventArgs e)
+		private void buttonOK_Click(object sender, EventArgs e)
 		{
 			// The button text doubles as state. "OK" means nothing can be skipped, so the window
 			// closes. Any other text, such as "Skip Wipe" set in newPhase, means a wipe is running

@@ -73,7 +73,7 @@ namespace Util
 					{
 						// Each index starts a run of 10 bytes to randomize, the digits of overwrite_text:
 						// 11 to 20, 38 to 47, 63 to 72 and 90 to 99. Random.Next(255) never returns 255.
-						bytes[randomOverwriteIndexes[a] + rand] = (byte) Convert.ToChar(random.Next(255));
+						bytes[randomOverwriteIndexes[a] + rand] = (byte) random.Next(255);
 					}
 				}
 				
@@ -178,9 +178,8 @@ namespace Util
 			}
 			else if (Directory.Exists(path))
 			{
-				StringCollection dirs = FileUtil.ProcessDirectory(path, searchPattern);
-				String[] dird = ListUtil.listToStringArray(dirs);
-				matches.AddRange(dird);
+				StringCollection files = FileUtil.ProcessDirectory(path, searchPattern);
+				matches.AddRange(ListUtil.listToStringArray(files));
 			}
 
 			return matches;
@@ -216,10 +215,8 @@ namespace Util
 			{
 				// make a new vector to hold matches at this level
 				// then copy to the big event vector
-				StringCollection lesser = new StringCollection();
-				lesser = FileUtil.ProcessDirectory(subdirectory, searchPattern);
-				String[] lseserd = ListUtil.listToStringArray(lesser);
-				matches.AddRange(lseserd);
+				StringCollection lesser = FileUtil.ProcessDirectory(subdirectory, searchPattern);
+				matches.AddRange(ListUtil.listToStringArray(lesser));
 
 			}
 			return matches;

@@ -515,15 +515,15 @@ namespace Util {
         public static string convertToBase64(string convert) {
             if (convert == null || convert.Length == 0)
                 return null;
-            byte[] convertToBase = Encoding.UTF8.GetBytes(convert);
-            return Convert.ToBase64String(convertToBase);
+            byte[] bytes = Encoding.UTF8.GetBytes(convert);
+            return Convert.ToBase64String(bytes);
         }
         
         public static string convertFromBase64(string temp) {
             if (temp == null || temp.Length == 0) 
                 return null;
-            byte[] convertToChar = Convert.FromBase64String(temp);
-            return Encoding.UTF8.GetString(convertToChar);
+            byte[] bytes = Convert.FromBase64String(temp);
+            return Encoding.UTF8.GetString(bytes);
         }
     }
 }

@@ -61,13 +61,11 @@ namespace WindowsOS {
         }
         
         public string[] getEntriesAsSourceUrls() {
-            string[][] entries = getCacheEntries();
-            return entries[0];
+            return getCacheEntries()[0];
         }
         
         public string[] getEntriesAsFileNames() {
-            string[][] entries = getCacheEntries();
-            return entries[1];
+            return getCacheEntries()[1];
         }
         
         protected string[][] getCacheEntries() {
@@ -137,7 +135,6 @@ namespace WindowsOS {
         }
         
         public static string[] deleteAllEntriesExcept(string[] saveEntries) {
-            string[] deletedEntries;
             StringCollection result = new StringCollection();
             string[] entries = new TempInetFiles().getEntriesAsSourceUrls();
             foreach (string entry in entries) {
@@ -146,8 +143,7 @@ namespace WindowsOS {
                     if (r) result.Add(entry);
                 }
             }
-            deletedEntries = ListUtil.listToStringArray(result);
-            return deletedEntries;
+            return ListUtil.listToStringArray(result);
         }
         
         public static void deleteAllEntries() {

@@ -1,5 +1,4 @@
 using System;
-using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
 
 namespace WindowsOS{
@@ -14,7 +13,7 @@ namespace WindowsOS{
 		/// PreserveSig returns the HRESULT as a value instead of raising an exception. This lets a
 		/// caller see the end of the enumeration (S_FALSE) and stop without catching anything.
 		/// </summary>
-		[MethodImpl(MethodImplOptions.PreserveSig)]
+		[PreserveSig]
 		uint Next(uint celt, out STATURL rgelt, out uint pceltFetched);
 		/// <summary>
 		/// Calls go through the COM vtable in declaration order. These members must stay in this

@@ -54,8 +54,7 @@ namespace CYDebris.IE
 		{
 			get
 			{
-				String[] URLs = History.getEntriesAsSourceUrls();
-				return URLs.Length;
+				return History.getEntriesAsSourceUrls().Length;
 			}
 		}
 
@@ -72,8 +71,8 @@ namespace CYDebris.IE
 					Data.DeleteAction.NOT_DELETED;
 			}
 			// Clears the browser's history store through COM after the cache entries are gone.
-			IUrlHistoryStg2 utit = (IUrlHistoryStg2) new UrlHistory();
-			utit.ClearHistory();
+			IUrlHistoryStg2 historyStore = (IUrlHistoryStg2) new UrlHistory();
+			historyStore.ClearHistory();
 			DeleteResults deleteresults = new DeleteResults(URLs, Action);
 			return new CleanResults(null, deleteresults);
 		}

@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using System.Runtime.CompilerServices;
 using System.Threading;
 
 namespace Util.FileClorox
@@ -194,10 +193,8 @@ namespace Util.FileClorox
 				throw new System.ArgumentNullException("files");
 
 			// Covers the whole array in one call using the current DefaultWipes.
-			CloroxResults results = this.bleach(
+			return this.bleach(
 				files, 0, files.Length, DefaultWipes);
-
-			return (results);
 		}
 
 
@@ -215,10 +212,8 @@ namespace Util.FileClorox
 			if (files == null)
 				throw new System.ArgumentNullException("files");
 
-			CloroxResults results = this.bleach(
+			return this.bleach(
 				files, 0, files.Length, times);
-
-			return (results);
 		}
 
 		/// <summary>

@@ -80,9 +80,9 @@ namespace WebBrowser.IE
 		#region Constructors
 	
 		public IECookiesWithFileWriting(String directory_path):
-			this(directory_path, true, (FileClorox) null){}
+			this(directory_path, true, null){}
 		public IECookiesWithFileWriting(String directory_path, bool p_hdcleanup):
-			this(directory_path, p_hdcleanup, (FileClorox) null){}
+			this(directory_path, p_hdcleanup, null){}
 		public IECookiesWithFileWriting(String directory_path, bool p_hdcleanup, FileClorox p_clorox)
 		{
 			if (!Directory.Exists(directory_path)) 
@@ -415,48 +415,48 @@ namespace WebBrowser.IE
 
 		protected void hardDriveCleanup() 
 		{
-			String [][] scrapped = null;
-			String [][] cached_files = null;
-			String [] cached_files_names = null;
+			String [][] differences = null;
+			String [][] cache_entries = null;
+			String [] cache_urls = null;
 			String [] actual_files_names = null;
-			String [] files_cookies_nolongerinapi = null;
-			String [] caches_entries_nolongerinapi = null;
-			String [] cache_entry_names = null;
+			String [] files_only_in_cache = null;
+			String [] files_only_on_disk = null;
+			String [] cache_files = null;
 			//Not just a hard drive cleanup (the files in the file system),
 			//but a cleanup of the subsystems and the caches of unused
 			//or obsolete cookie entries.
 
 			//Get each entry by the two caches available to access:
 			//File System and TEMPORARY INTERNET FILES API.
-			cached_files = this.windows_cache.getEntries();
-			cached_files_names = cached_files[0];
-			cache_entry_names = cached_files[1];
+			cache_entries = this.windows_cache.getEntries();
+			cache_urls = cache_entries[0];
+			cache_files = cache_entries[1];
 			actual_files_names = Directory.GetFiles(this.observer.getDirectoryPath(), FILE_PATTERN);
 
 			//Get the unique entries from each.
-			scrapped = StringUtil.getDifferences(cache_entry_names, actual_files_names);
-			// scrapped[0] holds names found only in the cache API and scrapped[1] names found only
+			differences = StringUtil.getDifferences(cache_files, actual_files_names);
+			// differences[0] holds names found only in the cache API and differences[1] names found only
 			// on disk.
-			files_cookies_nolongerinapi = scrapped[0];
-			caches_entries_nolongerinapi = scrapped[1];
+			files_only_in_cache = differences[0];
+			files_only_on_disk = differences[1];
 			//For the entries that only appear in pattern space, remove them from TIF
-			for (int i = 0; i < files_cookies_nolongerinapi.Length; i++) 
+			for (int i = 0; i < files_only_in_cache.Length; i++) 
 			{
-				String lingering_file = files_cookies_nolongerinapi[i];
-				// Entry names and local file names share indexes in getEntries, so this maps a
-				// name to its cache file.
-				int search_index = Array.IndexOf(cache_entry_names, lingering_file);
+				String lingering_file = files_only_in_cache[i];
+				// URLs and local file names share indexes in getEntries, so this maps a
+				// file to its cache entry's URL.
+				int search_index = Array.IndexOf(cache_files, lingering_file);
 				if (search_index >= 0) 
 				{
-					String file = cached_files_names[search_index];
-					TempInetFiles.deleteEntry(file);
+					String url = cache_urls[search_index];
+					TempInetFiles.deleteEntry(url);
 				}
 			}
 			//For the entries that only appear in the file system, remove them from the
 			//file system.
-			for (int i = 0; i < caches_entries_nolongerinapi.Length; i++) 
+			for (int i = 0; i < files_only_on_disk.Length; i++) 
 			{
-				String lingering_file = caches_entries_nolongerinapi[i];
+				String lingering_file = files_only_on_disk[i];
 				// Removed from memory first so the deleted file is not kept as a live source of
 				// cookies.
 				this.clearCookiesByFilename(lingering_file);
